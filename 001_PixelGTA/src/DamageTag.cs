@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum DamageTag : byte
+{
+    Damageable,
+    DamageableEnemy,
+    DamageableFriend
+}

@@ -1,0 +1,13 @@
+public enum DriverState
+{
+    None,
+    Movable,
+    Immovable
+}
+
+public enum VehicleType
+{
+    None,
+    Car,
+    Tank
+}

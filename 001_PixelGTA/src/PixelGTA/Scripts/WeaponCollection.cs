@@ -1,0 +1,107 @@
+namespace PixelGTA.Scripts
+{
+	using System;
+	using System.Collections.ObjectModel;
+	using ThirdPerson;
+	using UnityEngine;
+
+	[Serializable]
+	public class WeaponCollection : Collection<WeaponHandler>
+	{
+		[SerializeField] private readonly PersonHandler _holder;
+		[SerializeField] private int _currentWeaponID = -1;
+		public Action UpdateInfo;
+		public WeaponStatus WeaponStatus;
+
+		public WeaponCollection()
+		{
+		}
+
+		public WeaponCollection(PersonHandler holder)
+		{
+			_holder = holder;
+		}
+
+		public WeaponCollection(PlayerController player)
+		{
+			_holder = player.Person;
+			UpdateInfo = player.UpdateGUI;
+		}
+
+		public WeaponHandler CurrentWeapon
+		{
+			get { return CurrentWeaponID == -1 ? null : this[CurrentWeaponID]; }
+			protected set
+			{
+				if (CurrentWeaponID == -1) return;
+				this[CurrentWeaponID] = value;
+			}
+		}
+
+		public IHasAmmunition AmmunitionInfo
+		{
+			get { return CurrentWeapon as IHasAmmunition; }
+		}
+
+		public int CurrentWeaponID
+		{
+			get { return _currentWeaponID; }
+			set
+			{
+				if (_currentWeaponID == value) return;
+				if (_currentWeaponID != -1)
+				{
+					CurrentWeapon.gameObject.SetActive(false);
+					if (AmmunitionInfo != null)
+					{
+						AmmunitionInfo.UpdateInfo -= UpdateInfo;
+					}
+				}
+				_currentWeaponID = value;
+
+				if (_currentWeaponID >= Count) _currentWeaponID = 0;
+				else if (_currentWeaponID < 0) _currentWeaponID = Count - 1;
+
+				if (AmmunitionInfo != null)
+				{
+					AmmunitionInfo.UpdateInfo += UpdateInfo;
+					if (AmmunitionInfo.UpdateInfo != null) AmmunitionInfo.UpdateInfo();
+				}
+				CurrentWeapon.gameObject.SetActive(_holder != null);
+			}
+		}
+
+		protected override void InsertItem(int index, WeaponHandler item)
+		{
+			base.InsertItem(index, item);
+			item.Holder = _holder;
+			CurrentWeaponID = index;
+		}
+
+		protected override void SetItem(int index, WeaponHandler item)
+		{
+			base.SetItem(index, item);
+			item.Holder = _holder;
+			CurrentWeaponID = index;
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			this[index].Holder = null;
+			base.RemoveItem(index);
+			CurrentWeaponID = index - 1;
+		}
+
+		protected override void ClearItems()
+		{
+			foreach (var weapon in this) weapon.Holder = null;
+			if (CurrentWeapon != null) CurrentWeapon.gameObject.SetActive(false);
+			if (AmmunitionInfo != null)
+			{
+				AmmunitionInfo.UpdateInfo -= UpdateInfo;
+			}
+			base.ClearItems();
+			_currentWeaponID = -1;
+		}
+	}
+}
