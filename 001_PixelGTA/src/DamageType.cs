@@ -3,5 +3,6 @@ using UnityEngine;
 public enum DamageType : byte
 {
 	Enviroment,
-	Person
+	Person,
+	None
 }

@@ -9,5 +9,6 @@ public enum VehicleType
 {
     None,
     Car,
-    Tank
+    Tank,
+    Default
 }

@@ -35,7 +35,7 @@ using System;
      public string fadeShader = "Transparent/Diffuse";
  
      //private variables
-     private MasterCamera camController;
+     private MasterCameraCS camController;
      private RaycastHit[] fadeHits;
      private List<Collider> fadeHitCollider;
      private List<Shader> fadeHitShader;
@@ -43,7 +43,7 @@ using System;
  
      public virtual void Awake()
      {
-         camController = GetComponent(typeof(MasterCamera)) as MasterCamera;
+         camController = GetComponent(typeof(MasterCameraCS)) as MasterCameraCS;
          fadeHitCollider = new List<Collider>();
          fadeHitShader = new List<Shader>();
          fadeHitShaderAlpha = new List<float>();

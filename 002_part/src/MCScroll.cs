@@ -46,13 +46,13 @@ using UnityEngine;
     /// </summary>
     public ToggleDistance toggleDistance = new ToggleDistance();
 
-    private MasterCamera mc;
+    private MasterCameraCS mc;
 
     private Component[] rends;
 
      public virtual void Awake()
      {
-         mc = GetComponent(typeof(MasterCamera)) as MasterCamera;
+         mc = GetComponent(typeof(MasterCameraCS)) as MasterCameraCS;
      }
 
      public virtual void Update()

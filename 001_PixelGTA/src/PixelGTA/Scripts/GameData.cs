@@ -11,7 +11,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using PixelGTA.Scripts.ThirdPerson;
-using Settings;
 using UnityEngine;
 using UnityEngine.UI;
 

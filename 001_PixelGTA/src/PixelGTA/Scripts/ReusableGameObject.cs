@@ -106,10 +106,10 @@ namespace PixelGTA.Scripts
 			Despawn(go, worldPositionStays);
 		}
 
-		public void Despawn(GameObject go, bool worldPositionStays)
+		public void Despawn(GameObject go, bool worldPositionStays = false)
 		{
 			if (!ObjectHolder.SetChild(go, worldPositionStays)) return;
-			var ps = GetComponentsInChildren<IRefreshable>();
+			var ps = go.GetComponentsInChildren<IRefreshable>(true);
 			for (int i = 0; i < ps.Length; i++)
 			{
 				ps[i].Refresh();
@@ -118,7 +118,7 @@ namespace PixelGTA.Scripts
 			ActiveGameObjects--;
 		}
 
-		public void Despawn(GameObject go, float delay, bool worldPositionStays)
+		public void Despawn(GameObject go, float delay, bool worldPositionStays = false)
 		{
 			if (delay > 0) StartCoroutine(DespawnCoroutine(go, delay, worldPositionStays));
 			else Despawn(go, worldPositionStays);

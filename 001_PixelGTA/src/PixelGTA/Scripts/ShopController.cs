@@ -111,12 +111,12 @@ namespace PixelGTA.Scripts
 
             AddBought();
 
-            // weaponId ends as the catalogue index of the shown weapon, or 0 if none matches, and
+            // weaponId ends as the index of the weapon just bought among the bought weapons, and
             // that number becomes the active selection, replacing the one AddBought read from
             // PlayerPrefs.
-            for (int i = 0; i < Weapons.Count; i++)
+            for (int i = 0; i < ActiveWeapons.Count; i++)
             {
-                if (Weapons[i] == Weapons.CurrentWeapon)
+                if (ActiveWeapons[i] == Weapons.CurrentWeapon)
                 {
                     weaponId = i;
                 }

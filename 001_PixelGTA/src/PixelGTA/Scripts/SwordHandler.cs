@@ -21,7 +21,7 @@ namespace PixelGTA.Scripts
             var target = (targetPosition - CastTransform.position).normalized;
             RaycastHit hit;
             if (Physics.BoxCast(CastTransform.position, _col.size / 2, target, out hit, CastTransform.rotation,
-                _col.size.x, StaticMethods.DamagableLayer, QueryTriggerInteraction.Ignore))
+                _col.size.x, StaticMethods.DamagableMask, QueryTriggerInteraction.Ignore))
             {
                 Debug.Log("Hit!");
             }

@@ -1,0 +1,129 @@
+// The start: registers the scenes, loads the first and plays the typed commands of standard input
+// on the engine stand-in, as the screen, touch and keys would.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace PixelGTA.Game
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            Scenes.Register();
+            Host.LoadScene(args.Length > 0 ? args[0] : "Menu");
+            MyAppodeal.instance.Init();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (!Command(line.Trim()))
+                {
+                    return;
+                }
+            }
+            Host.Quit();
+        }
+
+        /// <summary>
+        /// Plays one typed command; false once the game has quit.
+        /// </summary>
+        public static bool Command(string line)
+        {
+            var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+            {
+                return true;
+            }
+            var arg = parts.Length > 1 ? parts[1] : string.Empty;
+            switch (parts[0])
+            {
+                case "wait":
+                    Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    var button = Find(arg)?.GetComponent<Button>();
+                    if (button && button.interactable)
+                    {
+                        button.onClick.Invoke();
+                    }
+                    else
+                    {
+                        Console.WriteLine("no button " + arg);
+                    }
+                    break;
+                case "down":
+                case "up":
+                    Press(arg, parts[0] == "down");
+                    break;
+                case "key":
+                    Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    Host.Frame();
+                    break;
+                case "axis":
+                    Host.SetAxis(string.Join(" ", parts, 1, parts.Length - 2), float.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "where":
+                    var found = Host.FindAll(arg).FirstOrDefault();
+                    Console.WriteLine(found
+                        ? string.Format(CultureInfo.InvariantCulture, "{0} at {1} rotation {2} active {3}", arg, found.transform.position, found.transform.eulerAngles, found.activeInHierarchy)
+                        : "nothing named " + arg);
+                    break;
+                case "quit":
+                    Host.Quit();
+                    return false;
+                default:
+                    Console.WriteLine("unknown command " + parts[0]);
+                    break;
+            }
+            return true;
+        }
+
+        private static GameObject Find(string name)
+        {
+            return Host.FindAll(name).FirstOrDefault(o => o.activeInHierarchy);
+        }
+
+        private static void Press(string name, bool down)
+        {
+            var target = Find(name);
+            if (!target)
+            {
+                Console.WriteLine("nothing named " + name);
+                return;
+            }
+            var pointerDown = target.GetComponent<IPointerDownHandler>();
+            var pointerUp = target.GetComponent<IPointerUpHandler>();
+            if (down && pointerDown != null)
+            {
+                pointerDown.OnPointerDown(new PointerEventData());
+            }
+            else if (!down && pointerUp != null)
+            {
+                pointerUp.OnPointerUp(new PointerEventData());
+            }
+            target.SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
+        }
+
+        private static void Show()
+        {
+            foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
+            {
+                Console.WriteLine(text.name + ": " + text.text);
+            }
+            foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>())
+            {
+                Console.WriteLine(image.name + " (" + image.color + ")");
+            }
+            foreach (var label in GUI.Labels)
+            {
+                Console.WriteLine("label: " + label);
+            }
+        }
+    }
+}
