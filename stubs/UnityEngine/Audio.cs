@@ -1,19 +1,29 @@
-// Stand-in for the Unity engine: AudioSource and AudioClip hold state only; nothing is heard.
+// Stand-in for the Unity engine: AudioSource and AudioClip hold state only; nothing is heard. A clip
+// with a length ends that many seconds after Play unless looped; one without (a placeholder) plays on.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        public float length { get; set; }
     }
 
     public class AudioSource : Behaviour
     {
+        private bool _playing;
+        private float _started;
+
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
+
+        public bool isPlaying
+        {
+            get { return _playing && clip != null && (loop || clip.length <= 0 || Time.realtimeSinceStartup - _started < clip.length); }
+        }
 
         public void Play()
         {
-            isPlaying = clip != null;
+            _playing = clip != null;
+            _started = Time.realtimeSinceStartup;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -22,7 +32,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            isPlaying = false;
+            _playing = false;
         }
     }
 }
