@@ -1,0 +1,87 @@
+using PixelGTA.Scripts;
+using PixelGTA.Scripts.ThirdPerson;
+using UnityEngine;
+using Xunit;
+
+namespace PixelGTA.Tests
+{
+    public class CarTests : GameTest
+    {
+        [Fact]
+        public void GetInDriveWithThePedalsAndGetOutSwapsControlsAndMusic()
+        {
+            Host.LoadScene("Main");
+            var radio = Find<AudioSource>("Radio");
+            Play("wait 0.2", "axis Horizontal 1", "wait 1", "axis Horizontal 0", "click GetInCar", "wait 0.1");
+            Assert.False(Find("Player").activeSelf);
+            Assert.False(Find("Attack").activeSelf);
+            Assert.True(Find("Gas").activeSelf);
+            var clip = radio.clip;
+            Assert.StartsWith("Radio", clip.name);
+
+            Play("down Gas", "wait 2", "down Left", "wait 0.5", "up Left", "up Gas");
+            var car = Find("PlayerCar").transform;
+            Assert.True(car.position.z > 15);
+            Assert.True(car.eulerAngles.y > 270 && car.eulerAngles.y < 350);
+            Play("wait 30");
+            Assert.StartsWith("Radio", radio.clip.name);
+            Assert.NotEqual(clip, radio.clip);
+
+            Play("click Exit", "wait 0.1");
+            Assert.True(Find("Player").activeSelf);
+            Assert.Equal(car.Find("ExitPoint").position.x, Find("Player").transform.position.x, 1);
+            Assert.True(Find("Attack").activeSelf);
+            Assert.False(Find("Gas").activeSelf);
+            Assert.Equal("Background", radio.clip.name);
+        }
+
+        [Fact]
+        public void DamagedCarSmokesThenBurnsSetsPeopleAlightAndExplodes()
+        {
+            Host.LoadScene("Main");
+            Play("wait 0.2");
+            var car = Find<CarMoveHandler>("PlayerCar");
+            var hp = car.GetComponent<HPHandler>();
+            var bystander = Find("Bystander");
+            bystander.transform.position = new Vector3(6, 0, 3);
+            hp.DealDamage(110, DamageType.Person);
+            Assert.True(car.Smoke.isPlaying);
+            Assert.False(car.Fire.isPlaying || car.Glow.isPlaying);
+
+            hp.DealDamage(100, DamageType.Person);
+            Assert.True(car.Fire.isPlaying && car.Glow.isPlaying);
+            Play("wait 0.6");
+            Assert.InRange(car.Fire.startSize, 0.85f, 0.95f);
+            bystander.transform.position = new Vector3(6, 0, 8);
+            Play("wait 5");
+            Assert.Equal(80, bystander.GetComponent<HPHandler>().HP);
+            Assert.Equal(40, hp.HP);
+
+            Play("wait 3.5");
+            Assert.Equal(0, hp.HP);
+            Assert.True(car.transform.position.y > 0.1f);
+            Assert.Equal(Color.gray, car.transform.Find("Model").GetComponent<Renderer>().material.color);
+            Play("wait 10");
+            Assert.False(car);
+        }
+
+        [Fact]
+        public void FireBurnsEachSecondANewFireReplacesItAndRefreshPutsItOut()
+        {
+            Host.LoadScene("Main");
+            var hp = Find<HPHandler>("Bystander");
+            hp.SetOnFire(10, 10);
+            Play("wait 2.5");
+            Assert.Equal(80, hp.HP);
+            hp.SetOnFire(30, 1);
+            Play("wait 3");
+            Assert.Equal(50, hp.HP);
+
+            hp.SetOnFire(10, 5);
+            Play("wait 1.5");
+            hp.Refresh();
+            Play("wait 5");
+            Assert.Equal(100, hp.HP);
+        }
+    }
+}
