@@ -235,6 +235,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
 			var wpnpick = wpn.GetComponent<Pickable>();
 			var moneypick = money.GetComponent<Pickable>();
+			var totalAmmunition = Weapons.AmmunitionInfo == null ? 0 : Weapons.AmmunitionInfo.TotalAmmunition;
 
 			wpnpick.WeaponType = Weapons.CurrentWeapon.Type;
 			wpnpick.Type = PickableType.Ammo;
@@ -242,12 +243,12 @@ namespace PixelGTA.Scripts.ThirdPerson
 
 			if (Type == PersonType.Cop)
 			{
-				wpnpick.Resource = Weapons.AmmunitionInfo.TotalAmmunition/10;
+				wpnpick.Resource = totalAmmunition/10;
 				moneypick.Resource = 300 * (GameData.Stars + 1);
 			}
 			else
 			{
-				wpnpick.Resource = Weapons.AmmunitionInfo.TotalAmmunition/20;
+				wpnpick.Resource = totalAmmunition/20;
 				moneypick.Resource = 100 * (GameData.Stars + 1);
 			}
 		}
