@@ -39,8 +39,8 @@ namespace PixelGTA.Scripts
 
         protected override IEnumerator Start()
         {
-            yield return base.Start();
             _lineRenderer = GetComponent<LineRenderer>();
+            yield return base.Start();
             _lineRenderer.useWorldSpace = true;
             _currentAmmunitionInitial = CurrentAmmunition;
             _totalAmmunitionInitial = TotalAmmunition;
