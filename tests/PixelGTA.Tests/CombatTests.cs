@@ -79,7 +79,9 @@ namespace PixelGTA.Tests
         public void SwordCastsABoxThatReachesOnlyCloseAndTheGrenadeShowsItsTrace()
         {
             LoadMain(3, true);
-            Assert.DoesNotContain("Hit!", Play("wait 0.2", "click Attack", "wait 1.1"));
+            var played = Play("wait 0.2", "click Attack", "wait 1.1");
+            Assert.DoesNotContain("Hit!", played);
+            Assert.DoesNotContain("Error", played);
             Play("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 0.3");
             Assert.Contains("Hit!", Play("click Attack", "wait 0.6"));
 
