@@ -37,7 +37,7 @@ namespace PixelGTA.Game
             {
                 return true;
             }
-            var arg = parts.Length > 1 ? parts[1] : string.Empty;
+            var arg = parts.Length > 1 ? string.Join(" ", parts, 1, parts.Length - 1) : string.Empty;
             switch (parts[0])
             {
                 case "wait":

@@ -155,13 +155,18 @@ namespace UnityEngine
 
         internal void Die()
         {
+            Disable();
+            if (_awoken) Call("OnDestroy");
+        }
+
+        internal void Disable()
+        {
             StopAllCoroutines();
             if (_live)
             {
                 _live = false;
                 Call("OnDisable");
             }
-            if (_awoken) Call("OnDestroy");
         }
 
         // Calls the most derived method of that name, public or private; false when there is none.

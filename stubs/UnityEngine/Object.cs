@@ -88,19 +88,26 @@ namespace UnityEngine
             }
         }
 
-        private static void KillTree(GameObject go)
+        private static void KillTree(GameObject go, bool root = true)
         {
             if (go._destroyed) return;
-            foreach (var c in go._components.ToArray()) Kill(c);
-            foreach (var child in go.transform._children.ToArray()) KillTree(child.gameObject);
+            // As in Unity, every script of the tree gets OnDisable, then OnDestroy, before any part goes.
+            if (root)
+            {
+                var scripts = go.GetComponentsInChildren<MonoBehaviour>(true);
+                foreach (var mb in scripts) mb.Disable();
+                foreach (var mb in scripts) mb.Die();
+            }
+            foreach (var c in go._components.ToArray()) Kill(c, false);
+            foreach (var child in go.transform._children.ToArray()) KillTree(child.gameObject, false);
             go._destroyed = true;
             _gameObjects.Remove(go);
         }
 
-        private static void Kill(Component c)
+        private static void Kill(Component c, bool die = true)
         {
             if (c._destroyed) return;
-            if (c is MonoBehaviour mb) mb.Die();
+            if (die && c is MonoBehaviour mb) mb.Die();
             c._destroyed = true;
             c.gameObject._components.Remove(c);
             _allComponents.Remove(c);
