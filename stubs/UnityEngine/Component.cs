@@ -153,7 +153,7 @@ namespace UnityEngine
             }
         }
 
-        internal void Die()
+        internal void Disable()
         {
             StopAllCoroutines();
             if (_live)
@@ -161,6 +161,11 @@ namespace UnityEngine
                 _live = false;
                 Call("OnDisable");
             }
+        }
+
+        internal void Die()
+        {
+            Disable();
             if (_awoken) Call("OnDestroy");
         }
 

@@ -33,10 +33,9 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
                 return;
             }
-            foreach (var go in Object._gameObjects.ToArray())
-            {
-                if (go.transform._parent is null && !go._keep) Object.DestroyNow(go);
-            }
+            var gone = Object._gameObjects.Where(go => go.transform._parent is null && !go._keep).ToList();
+            foreach (var go in gone) Object.DisableTree(go);
+            foreach (var go in gone) Object.DestroyNow(go);
             _level = index;
             var made = _deferred = new List<MonoBehaviour>();
             try
@@ -141,10 +140,9 @@ namespace UnityEngine
         public static void Reset()
         {
             _deferred = null;
-            foreach (var go in Object._gameObjects.ToArray())
-            {
-                if (go.transform._parent is null) Object.DestroyNow(go);
-            }
+            var roots = Object._gameObjects.Where(go => go.transform._parent is null).ToList();
+            foreach (var go in roots) Object.DisableTree(go);
+            foreach (var go in roots) Object.DestroyNow(go);
             Object._gameObjects.Clear();
             Object._allComponents.Clear();
             _scenes.Clear();

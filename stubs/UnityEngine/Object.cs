@@ -70,6 +70,7 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go)
             {
+                DisableTree(go);
                 KillTree(go);
                 go.transform._parent?._children.Remove(go.transform);
                 go.transform._parent = null;
@@ -86,6 +87,13 @@ namespace UnityEngine
             {
                 obj._destroyed = true;
             }
+        }
+
+        // As in Unity, every script going is disabled before any is destroyed, so OnDisable still finds the others.
+        internal static void DisableTree(GameObject go)
+        {
+            foreach (var c in go._components.ToArray()) (c as MonoBehaviour)?.Disable();
+            foreach (var child in go.transform._children.ToArray()) DisableTree(child.gameObject);
         }
 
         private static void KillTree(GameObject go)

@@ -40,7 +40,7 @@ namespace PixelGTA.Tests
             Assert.True(Find("DeathCanvas").activeSelf);
             Assert.False(Find("Attack").activeSelf);
             Assert.Contains("Skippable Video opened", Play("wait 1.1"));
-            Play("click Restart", "wait 0.2");
+            Assert.DoesNotContain("Error", Play("click Restart", "wait 0.2"));
             Assert.Equal(800, GameData.Points);
             Assert.False(Find("DeathCanvas").activeSelf);
             Player.GetComponent<HPHandler>().DealDamage(1000, DamageType.Enviroment);
