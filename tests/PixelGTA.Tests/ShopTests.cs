@@ -1,0 +1,104 @@
+using PixelGTA.Scripts;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace PixelGTA.Tests
+{
+    public class ShopTests : GameTest
+    {
+        private static WeaponCollection Carried => GameData.Player.Person.Weapons;
+
+        private static ShopController Shop => Find<ShopController>("ShopCanvas");
+
+        private static string Open()
+        {
+            Host.LoadScene("Main");
+            MyAppodeal.instance.Init();
+            return Play("wait 0.2", "click Shop", "show");
+        }
+
+        [Fact]
+        public void BrowseWatchAdBuyWeaponAndAmmoAndUnlock()
+        {
+            var screen = Open();
+            Assert.Contains("Text: Automat\nText: BUY\nText: 1500", screen.Replace("\r", ""));
+            Assert.Contains("Points: 5000", Play("click WatchAds", "show"));
+            Play("click Next", "wait 1");
+            Assert.Equal(-400f, Find("Content").transform.localPosition.x);
+            Assert.Contains("TotalAmmo: —", Play("show"));
+            Assert.Contains("TotalAmmo: 90", Play("click Buy", "show"));
+            Assert.Equal(3500, GameData.Points);
+            Assert.Equal("Automat", Carried.CurrentWeapon.WeaponName);
+            Assert.Contains("TotalAmmo: 150", Play("click BuyAmmo", "show"));
+            Assert.Equal(3200, GameData.Points);
+            var bazooka = Find("WeaponPanel3");
+            Assert.False(bazooka.transform.Find("Buy").gameObject.activeSelf);
+            Shop.UnlockWeapon("Bazooka");
+            Assert.True(bazooka.transform.Find("Buy").gameObject.activeSelf);
+            Assert.Equal("Bazooka", bazooka.GetComponent<Image>().sprite.name);
+        }
+
+        [Fact]
+        public void ShortPointsAreRefusedAndWeaponsWithoutAmmunitionSpendNothing()
+        {
+            Open();
+            GameData.Points = 1000;
+            Play("click Next", "wait 1", "click Buy");
+            Assert.Equal(1000, GameData.Points);
+            Assert.False(Shop.WeaponsInfo[1].Bought);
+            Assert.Single(Carried);
+            Play("click Previous", "wait 1", "click Previous", "wait 1", "click Buy");
+            Assert.Equal(200, GameData.Points);
+            Shop.BuyAmmo();
+            Assert.Equal(200, GameData.Points);
+            Play("click Next", "wait 1");
+            GameData.Points = 50;
+            var pistol = (GunHandler)Carried[0];
+            var total = pistol.TotalAmmunition;
+            Shop.BuyAmmo();
+            Assert.Equal((50, total), (GameData.Points, pistol.TotalAmmunition));
+        }
+
+        [Fact]
+        public void WeaponsInfoFindsByNameAndIndex()
+        {
+            Host.LoadScene("Main");
+            var info = Shop.WeaponsInfo;
+            Assert.Same(info[2], info["Bazooka"]);
+            Assert.Same(info[2], info["Bazooka"]);
+            Assert.Equal(3, info.GetID("Sword"));
+            Assert.Equal(3, info.GetID("Sword"));
+            Assert.Null(info["Rifle"]);
+            Assert.Equal(-1, info.GetID("Rifle"));
+        }
+
+        [Fact]
+        public void WeaponCollectionSelectsWrapsAndClears()
+        {
+            Host.LoadScene("Main");
+            Play("wait 0.2");
+            var weapons = new WeaponCollection(GameData.Player);
+            foreach (var handler in Shop.WeaponHandlers)
+            {
+                weapons.Add(handler);
+            }
+            Assert.Equal(3, weapons.CurrentWeaponID);
+            weapons.CurrentWeaponID = 4;
+            Assert.Equal(0, weapons.CurrentWeaponID);
+            Assert.True(weapons[0].gameObject.activeSelf);
+            Assert.False(weapons[3].gameObject.activeSelf);
+            weapons.CurrentWeaponID = -1;
+            Assert.Equal(3, weapons.CurrentWeaponID);
+            weapons.CurrentWeaponID = 1;
+            Assert.True(weapons[1].gameObject.activeSelf);
+            Assert.False(weapons[3].gameObject.activeSelf);
+            Assert.Same(GameData.Player.Person, weapons[1].Holder);
+            weapons.Clear();
+            Assert.Equal(-1, weapons.CurrentWeaponID);
+            Assert.Null(weapons.CurrentWeapon);
+            Assert.False(Shop.WeaponHandlers[1].gameObject.activeSelf);
+            Assert.Null(Shop.WeaponHandlers[1].Holder);
+        }
+    }
+}
