@@ -66,7 +66,6 @@ namespace PixelGTA.Tests
             Host.LoadScene("Main");
             Play("wait 0.2");
             GameData.Points = 2000;
-            var shop = Find<ShopController>("ShopCanvas");
             Play("click Shop", "click Next", "wait 1", "click Buy", "click Close", "quit");
             Host.Reset();
             Host.SetPersistentDataPath(DataPath);
