@@ -153,12 +153,6 @@ namespace UnityEngine
             }
         }
 
-        internal void Die()
-        {
-            Disable();
-            if (_awoken) Call("OnDestroy");
-        }
-
         internal void Disable()
         {
             StopAllCoroutines();
@@ -167,6 +161,12 @@ namespace UnityEngine
                 _live = false;
                 Call("OnDisable");
             }
+        }
+
+        internal void Die()
+        {
+            Disable();
+            if (_awoken) Call("OnDestroy");
         }
 
         // Calls the most derived method of that name, public or private; false when there is none.

@@ -70,6 +70,7 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go)
             {
+                DisableTree(go);
                 KillTree(go);
                 go.transform._parent?._children.Remove(go.transform);
                 go.transform._parent = null;
@@ -88,26 +89,26 @@ namespace UnityEngine
             }
         }
 
-        private static void KillTree(GameObject go, bool root = true)
+        // As in Unity, every script going is disabled before any is destroyed, so OnDisable still finds the others.
+        internal static void DisableTree(GameObject go)
+        {
+            foreach (var c in go._components.ToArray()) (c as MonoBehaviour)?.Disable();
+            foreach (var child in go.transform._children.ToArray()) DisableTree(child.gameObject);
+        }
+
+        private static void KillTree(GameObject go)
         {
             if (go._destroyed) return;
-            // As in Unity, every script of the tree gets OnDisable, then OnDestroy, before any part goes.
-            if (root)
-            {
-                var scripts = go.GetComponentsInChildren<MonoBehaviour>(true);
-                foreach (var mb in scripts) mb.Disable();
-                foreach (var mb in scripts) mb.Die();
-            }
-            foreach (var c in go._components.ToArray()) Kill(c, false);
-            foreach (var child in go.transform._children.ToArray()) KillTree(child.gameObject, false);
+            foreach (var c in go._components.ToArray()) Kill(c);
+            foreach (var child in go.transform._children.ToArray()) KillTree(child.gameObject);
             go._destroyed = true;
             _gameObjects.Remove(go);
         }
 
-        private static void Kill(Component c, bool die = true)
+        private static void Kill(Component c)
         {
             if (c._destroyed) return;
-            if (die && c is MonoBehaviour mb) mb.Die();
+            if (c is MonoBehaviour mb) mb.Die();
             c._destroyed = true;
             c.gameObject._components.Remove(c);
             _allComponents.Remove(c);
