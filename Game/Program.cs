@@ -84,9 +84,12 @@ namespace PixelGTA.Game
             return true;
         }
 
+        // NAME, or PARENT/CHILD for one of several objects of the same name (a shop panel's Buy).
         private static GameObject Find(string name)
         {
-            return Host.FindAll(name).FirstOrDefault(o => o.activeInHierarchy);
+            var path = name.Split('/', 2);
+            return Host.FindAll(path[0]).Select(o => path.Length > 1 ? o.transform.Find(path[1])?.gameObject : o)
+                .FirstOrDefault(o => o && o.activeInHierarchy);
         }
 
         private static void Press(string name, bool down)

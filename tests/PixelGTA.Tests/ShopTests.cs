@@ -24,10 +24,10 @@ namespace PixelGTA.Tests
             var screen = Open();
             Assert.Contains("Text: Automat\nText: BUY\nText: 1500", screen.Replace("\r", ""));
             Assert.Contains("Points: 5000", Play("click WatchAds", "show"));
-            Play("click Next", "wait 1");
+            Play("click Close", "click Shop", "click Next", "wait 1");
             Assert.Equal(-400f, Find("Content").transform.localPosition.x);
             Assert.Contains("TotalAmmo: —", Play("show"));
-            Assert.Contains("TotalAmmo: 90", Play("click Buy", "show"));
+            Assert.Contains("TotalAmmo: 90", Play("click WeaponPanel2/Buy", "show"));
             Assert.Equal(3500, GameData.Points);
             Assert.Equal("Automat", Carried.CurrentWeapon.WeaponName);
             Assert.Contains("TotalAmmo: 150", Play("click BuyAmmo", "show"));
@@ -44,11 +44,12 @@ namespace PixelGTA.Tests
         {
             Open();
             GameData.Points = 1000;
-            Play("click Next", "wait 1", "click Buy");
+            Assert.Contains("no button", Play("click Close", "click Shop", "click Next", "wait 1", "click WeaponPanel2/Buy"));
+            Shop.BuyWeapon();
             Assert.Equal(1000, GameData.Points);
             Assert.False(Shop.WeaponsInfo[1].Bought);
             Assert.Single(Carried);
-            Play("click Previous", "wait 1", "click Previous", "wait 1", "click Buy");
+            Play("click Previous", "wait 1", "click Previous", "wait 1", "click WeaponPanel4/Buy");
             Assert.Equal(200, GameData.Points);
             Shop.BuyAmmo();
             Assert.Equal(200, GameData.Points);

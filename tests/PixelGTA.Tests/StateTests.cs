@@ -66,7 +66,7 @@ namespace PixelGTA.Tests
             Host.LoadScene("Main");
             Play("wait 0.2");
             GameData.Points = 2000;
-            Play("click Shop", "click Next", "wait 1", "click Buy", "click Close", "quit");
+            Play("click Shop", "click Next", "wait 1", "click WeaponPanel2/Buy", "click Close", "quit");
             Host.Reset();
             Host.SetPersistentDataPath(DataPath);
             Scenes.Register();

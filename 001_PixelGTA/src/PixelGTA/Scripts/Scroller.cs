@@ -86,6 +86,13 @@ namespace PixelGTA.Scripts
 				OnUpdate();
 		}
 
+		// Shown again (the shop opened, the HUD back), the strip redraws with the points of now.
+		private void OnEnable()
+		{
+			if (_items != null)
+				UpdateWeaponPanel();
+		}
+
 		private void Update()
 		{
 			if (!_scrolling)
