@@ -153,8 +153,11 @@ namespace UnityEngine
                     | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     // Events and delegates are not copied: Unity does not serialize them, and a copy would
-                    // call the original's subscribers.
-                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(dst, Remap(f.GetValue(src), map));
+                    // call the original's subscribers. Of scripts, only what Unity serializes is copied: public
+                    // or [SerializeField] fields, neither readonly nor [NonSerialized].
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || (type.Assembly != typeof(Object).Assembly
+                        && (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))))) continue;
+                    f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
             }
         }
