@@ -70,6 +70,7 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go)
             {
+                DisableTree(go);
                 KillTree(go);
                 go.transform._parent?._children.Remove(go.transform);
                 go.transform._parent = null;
@@ -86,6 +87,20 @@ namespace UnityEngine
             {
                 obj._destroyed = true;
             }
+        }
+
+        // As in Unity, the whole tree is disabled before any of it is destroyed, so OnDisable still finds its neighbours.
+        private static void DisableTree(GameObject go)
+        {
+            foreach (var c in go._components.ToArray())
+            {
+                if (c is MonoBehaviour mb && mb._live)
+                {
+                    mb._live = false;
+                    mb.Call("OnDisable");
+                }
+            }
+            foreach (var child in go.transform._children.ToArray()) DisableTree(child.gameObject);
         }
 
         private static void KillTree(GameObject go)
