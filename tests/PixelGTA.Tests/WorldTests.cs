@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using PixelGTA.Scripts;
+using UnityEngine;
+using Xunit;
+
+namespace PixelGTA.Tests
+{
+    public class WorldTests : GameTest
+    {
+        private static GameObject[] Out(string pool)
+        {
+            var holder = Find<ReusableGameObject>(pool);
+            return UnityEngine.Object.FindObjectsOfType<SpawnHandler>().Where(s => s.Holder == holder).Select(s => s.gameObject).ToArray();
+        }
+
+        [Fact]
+        public void PeopleAndCarsRoamOutOfViewAndGoBackWhenFar()
+        {
+            Host.LoadScene("Main");
+            Play("wait 0.2");
+            var people = Out("Pedestrians");
+            var cars = Out("Cars");
+            Assert.NotEmpty(people);
+            Assert.Equal(2, cars.Length);
+            // The camera looks ahead (+z) from behind the player: nothing appears in front of it.
+            Assert.All(people.Concat(cars), go => Assert.True(go.transform.position.z < -6));
+            var start = cars.Select(c => c.transform.position).ToArray();
+            Play("wait 3");
+            Assert.All(cars.Zip(start), p => Assert.True(Vector3.Distance(p.First.transform.position, p.Second) > 8));
+
+            Find("Player").transform.position = new Vector3(200, 0, 0);
+            Play("wait 1.5");
+            Assert.All(people.Concat(cars), go => Assert.False(go.activeSelf));
+            Assert.Equal(0, Find<ReusableGameObject>("Pedestrians").ActiveGameObjects);
+            Assert.Equal(0, Find<ReusableGameObject>("Cars").ActiveGameObjects);
+        }
+
+        [Fact]
+        public void CopsHuntAndShootThePlayerOnlyWhileStarsAreUp()
+        {
+            Host.LoadScene("Main");
+            var hp = Find<HPHandler>("Player");
+            Play("wait 10");
+            Assert.Equal(100, hp.HP);
+            GameData.StarStatus = 1200;
+            Assert.Equal(CopsBehaviour.Searching, GameData.CopsBehaviour);
+            Play("wait 15");
+            Assert.True(hp.HP < 100);
+        }
+
+        [Fact]
+        public void PoolStopsAtItsCapReusesAndRefreshesWhatComesBack()
+        {
+            var pool = new GameObject("Pool").AddComponent<ReusableGameObject>();
+            new GameObject("Item").AddComponent<HPHandler>().transform.SetParent(pool.transform);
+            pool.MaxGameObjectsOnScene = 1;
+            var item = pool.Spawn(Vector3.one);
+            Assert.True(item.activeSelf);
+            Assert.Equal(Vector3.one, item.transform.position);
+            Assert.Null(pool.Spawn(Vector3.zero));
+
+            item.GetComponent<HPHandler>().DealDamage(30, DamageType.Person);
+            pool.Despawn(item);
+            pool.Despawn(item);
+            Assert.False(item.activeSelf);
+            Assert.Equal(0, pool.ActiveGameObjects);
+            Assert.Equal(100, item.GetComponent<HPHandler>().HP);
+            Assert.NotNull(pool.Spawn(Vector3.zero));
+            Assert.Null(pool.Spawn(Vector3.zero));
+        }
+
+        [Fact]
+        public void RouteGoesOnRatherThanBackAndFailsAtADeadEnd()
+        {
+            WayPoint Point(string name, float x) => new GameObject(name) { transform = { position = new Vector3(x, 0, 0) } }.AddComponent<WayPoint>();
+            WayPoint a = Point("A", 0), b = Point("B", 10), c = Point("C", 30);
+            a.Waypoints.Add(b);
+            b.Waypoints.AddRange(new[] { a, c });
+            c.Waypoints.Add(b);
+            var tracker = new GameObject("Walker").AddComponent<WayPointTracker>();
+            // On at B (not back to C), back only where A offers no other way.
+            Assert.Equal(new[] { c, b, a, b }, tracker.CreateRoute(c, 4));
+            Assert.Equal(30, tracker.GetRouteLength(5));
+
+            var end = Point("End", 50);
+            var error = Assert.Throws<NullReferenceException>(() => tracker.CreateRoute(end));
+            Assert.Equal("Deadend at End", error.Message);
+        }
+    }
+}
