@@ -8,7 +8,7 @@ namespace PixelGTA.Tests
 {
     public class WorldTests : GameTest
     {
-        private static GameObject[] Out(string pool)
+        private static GameObject[] Spawned(string pool)
         {
             var holder = Find<ReusableGameObject>(pool);
             return UnityEngine.Object.FindObjectsOfType<SpawnHandler>().Where(s => s.Holder == holder).Select(s => s.gameObject).ToArray();
@@ -19,8 +19,8 @@ namespace PixelGTA.Tests
         {
             Host.LoadScene("Main");
             Play("wait 0.2");
-            var people = Out("Pedestrians");
-            var cars = Out("Cars");
+            var people = Spawned("Pedestrians");
+            var cars = Spawned("Cars");
             Assert.NotEmpty(people);
             Assert.Equal(2, cars.Length);
             // The camera looks ahead (+z) from behind the player: nothing appears in front of it.
