@@ -129,6 +129,7 @@ namespace UnityEngine
         public int[] GetTriangles(int submesh) => triangles;
     }
 
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
