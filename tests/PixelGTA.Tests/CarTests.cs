@@ -47,6 +47,10 @@ namespace PixelGTA.Tests
             hp.DealDamage(110, DamageType.Person);
             Assert.True(car.Smoke.isPlaying);
             Assert.False(car.Fire.isPlaying || car.Glow.isPlaying);
+            Play("axis Mouse X 1", "wait 0.24", "axis Mouse X 0", "wait 0.1");
+            Assert.True(car.Smoke.isPaused);
+            Play("axis Mouse X -1", "wait 0.24", "axis Mouse X 0", "wait 0.1");
+            Assert.True(car.Smoke.isPlaying);
 
             hp.DealDamage(100, DamageType.Person);
             Assert.True(car.Fire.isPlaying && car.Glow.isPlaying);
