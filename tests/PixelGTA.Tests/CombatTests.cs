@@ -85,8 +85,9 @@ namespace PixelGTA.Tests
             Play("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 0.3");
             Assert.Contains("Hit!", Play("click Attack", "wait 0.6"));
 
-            var trace = Find<LineRenderer>("Grenade");
-            var hand = Find("Thrower").transform.Find("ShootPosition").position;
+            var thrower = Find("Thrower").transform;
+            var trace = thrower.Find("Grenade").GetComponent<LineRenderer>();
+            var hand = thrower.Find("ShootPosition").position;
             Assert.Equal(20, trace.positionCount);
             Near(hand, trace.GetPosition(0));
             var rise = trace.GetPosition(19) - hand;
@@ -123,6 +124,17 @@ namespace PixelGTA.Tests
             Assert.Contains("Score: 100", screen);
             Assert.Contains("Bullets: 11/29", screen);
             Assert.False(money.gameObject.activeSelf);
+
+            // The Thrower, holding a grenade, leaves its loot too, and the gun that killed it fires on.
+            var thrower = Find("Thrower");
+            thrower.transform.position = Find("Player").transform.position + new Vector3(0, 0, 8);
+            thrower.GetComponent<HPHandler>().DealDamage(95, DamageType.Enviroment);
+            Play("click Attack", "wait 1.1");
+            Assert.False(thrower.activeSelf);
+            Near(thrower.transform.position, Active("Dummy").transform.position);
+            Assert.Equal(WeaponHandler.WeaponType.Projectile, Active("GrenadeAmmo").GetComponent<Pickable>().WeaponType);
+            Play("click Attack", "wait 1.1");
+            Assert.Contains("Bullets: 9/29", Play("show"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using PixelGTA.Scripts;
+using PixelGTA.Scripts.ThirdPerson;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,26 @@ namespace PixelGTA.Tests
             Assert.Equal(CopsBehaviour.Searching, GameData.CopsBehaviour);
             Play("wait 15");
             Assert.True(hp.HP < 100);
+        }
+
+        [Fact]
+        public void ADriverWhoGotOutToFightWalksBackFromTheExitSideAndDrivesOn()
+        {
+            Host.LoadScene("Main");
+            Play("wait 0.2");
+            var car = Spawned("Cars")[0].GetComponent<VehicleMoveHandler>();
+            var driver = car.Driver;
+            // The enemy stands beyond the ExitPoint's side, so the driver comes back from the outside.
+            var enemy = Find("Bystander");
+            enemy.transform.position = car.transform.position + car.transform.rotation * new Vector3(-15, 0, 0);
+            car.GetComponent<HPHandler>().DealDamage(10, DamageType.Person, enemy.transform);
+            Play("wait 3");
+            Assert.True(driver.gameObject.activeSelf);
+            enemy.SetActive(false);
+            var stop = car.transform.position;
+            Play("wait 5");
+            Assert.False(driver.gameObject.activeSelf);
+            Assert.True(Vector3.Distance(stop, car.transform.position) > 5);
         }
 
         [Fact]
