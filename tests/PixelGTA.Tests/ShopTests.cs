@@ -34,9 +34,14 @@ namespace PixelGTA.Tests
             Assert.Equal(3200, GameData.Points);
             var bazooka = Find("WeaponPanel3");
             Assert.False(bazooka.transform.Find("Buy").gameObject.activeSelf);
-            Shop.UnlockWeapon("Bazooka");
+            Play("click WatchAds", "click Next", "wait 1", "click Unlock");
             Assert.True(bazooka.transform.Find("Buy").gameObject.activeSelf);
             Assert.Equal("Bazooka", bazooka.GetComponent<Image>().sprite.name);
+            Play("click WeaponPanel3/Buy");
+            Assert.Equal((3200, "Bazooka"), (GameData.Points, Carried.CurrentWeapon.WeaponName));
+            // The rounds bought for the Automat are still carried after another purchase.
+            var automat = (GunHandler)Carried[1];
+            Assert.Equal(150, automat.CurrentAmmunition + automat.TotalAmmunition);
         }
 
         [Fact]

@@ -105,7 +105,8 @@ namespace PixelGTA.Scripts
             GameData.Points -= weaponData.BuyCost;
 
             // The active list is rebuilt from scratch through AddBought, so bought weapons stay in
-            // catalogue order.
+            // catalogue order; the saved ammo is brought up to date first, so carried rounds stay.
+            SaveWeapons();
             ActiveWeapons.Clear();
             int weaponId = 0;
 
