@@ -1,3 +1,4 @@
+using System.Linq;
 using PixelGTA.Scripts;
 using PixelGTA.Scripts.ThirdPerson;
 using UnityEngine;
@@ -67,6 +68,15 @@ namespace PixelGTA.Tests
             Assert.Equal(Color.gray, car.transform.Find("Model").GetComponent<Renderer>().material.color);
             Play("wait 10");
             Assert.False(car);
+
+            // The Example scene's Split breaks its car's quad into two falling triangles, with the blast.
+            Host.LoadScene("Example");
+            Play("click Split", "wait 1");
+            Assert.True(Find("Triangle 1").transform.position.y < 0);
+            Assert.Empty(Host.FindAll("Model"));
+            Assert.True(Find<ParticleSystem>("Blast").isPlaying);
+            Play("wait 10");
+            Assert.Empty(Host.FindAll("Triangle 0").Concat(Host.FindAll("SplitCar")));
         }
 
         [Fact]

@@ -67,26 +67,20 @@ namespace PixelGTA.Tests
         [Fact]
         public void ExampleComponentsSpinFaceAndDestroyFarObjects()
         {
-            var cam = new GameObject("Cam") { tag = "MainCamera" }.AddComponent<Camera>();
-            cam.farClipPlane = 50;
-            var spinner = new GameObject("Spinner").AddComponent<Rotate>();
-            var watcher = new GameObject("Watcher").AddComponent<RCCChildFixedCam>();
-            watcher.player = new GameObject("Target") { transform = { position = new Vector3(10, 0, 0) } }.transform;
-            var near = new GameObject("Near").AddComponent<DestroyOffScreen>();
-            var far = new GameObject("Far") { transform = { position = new Vector3(0, 0, 60) } }.AddComponent<DestroyOffScreen>();
-            Host.Run(0.5f);
-            Assert.InRange(spinner.transform.eulerAngles.y, 48, 52);
-            Assert.InRange(watcher.transform.eulerAngles.y, 89, 91);
-            Assert.True(near);
-            Assert.False(far);
+            Host.LoadScene("Example");
+            Play("wait 0.5");
+            var watcher = Find("Watcher").transform;
+            Assert.InRange(Find("Rotator").transform.eulerAngles.y, 48, 52);
+            Assert.True(Vector3.Dot(watcher.forward, (Find("Orbiter").transform.position - watcher.position).normalized) > 0.999f);
+            Assert.True(Find("NearObject"));
+            Assert.Empty(Host.FindAll("FarObject"));
         }
 
         [Fact]
         public void EnterExitCameraHintsAndSendsActionOnE()
         {
-            var camera = new GameObject("Camera").AddComponent<RCCEnterExitCamera>();
-            var door = new GameObject("Door") { transform = { position = new Vector3(0, 0, 1.5f) } }.AddComponent<Door>();
-            door.gameObject.AddComponent<BoxCollider>();
+            Host.LoadScene("Example");
+            var door = Find("Door").AddComponent<Door>();
             Assert.Contains("label: Press ''E'' key to Use", Play("wait 0.1", "key E", "show"));
             Assert.Equal(1, door.Used);
             door.transform.position = new Vector3(0, 0, 5);
