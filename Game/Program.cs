@@ -28,9 +28,23 @@ namespace PixelGTA.Game
         }
 
         /// <summary>
-        /// Plays one typed command; false once the game has quit.
+        /// Plays one typed command; false once the game has quit. A mistyped number or key is answered
+        /// as an unknown command is.
         /// </summary>
         public static bool Command(string line)
+        {
+            try
+            {
+                return Play(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine("not understood " + line);
+                return true;
+            }
+        }
+
+        private static bool Play(string line)
         {
             var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0)

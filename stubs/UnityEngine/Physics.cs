@@ -84,9 +84,10 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // One fixed step: bodies, then navigation agents, then contact messages.
+        // One fixed step: MovePosition, bodies, then navigation agents, then contact messages.
         public static void Simulate(float step)
         {
+            foreach (Component c in Object._allComponents) (c as Rigidbody)?.Move();
             var cols = new List<Collider>();
             var owners = new List<Rigidbody>();
             var statics = new List<Box>();

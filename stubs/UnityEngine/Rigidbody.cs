@@ -31,6 +31,8 @@ namespace UnityEngine
     {
         // The velocity before this step and what MovePosition moved the body: its velocity in contacts.
         internal Vector3 _before, _moved;
+        // Where MovePosition takes the body with the next physics step.
+        private Vector3? _target;
 
         public float mass { get; set; } = 1f;
         public Vector3 velocity { get; set; }
@@ -47,8 +49,18 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 position)
         {
-            _moved += position - transform.position;
-            transform.position = position;
+            _target = position;
+        }
+
+        // At the start of the physics step: carries out the last MovePosition, dropped while inactive.
+        internal void Move()
+        {
+            if (_target != null && gameObject.activeInHierarchy)
+            {
+                _moved = _target.Value - transform.position;
+                transform.position = _target.Value;
+            }
+            _target = null;
         }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)

@@ -1,3 +1,4 @@
+using System.Linq;
 using PixelGTA.Game;
 using PixelGTA.Scripts;
 using PixelGTA.Scripts.ThirdPerson;
@@ -52,12 +53,19 @@ namespace PixelGTA.Tests
         public void PauseStopsTheGameAndResumeGoesOn()
         {
             Host.LoadScene("Main");
-            Play("wait 0.2", "axis Vertical 1", "click Pause", "wait 1");
+            Play("wait 0.2", "axis Vertical 1", "click Pause");
+            // The roaming people on their way (not idling).
+            var walkers = Object.FindObjectsOfType<AIController>().Where(ai => ai.MoveHandler == ai.Person && ai.CurrentActionName == "GetToTarget")
+                .Select(ai => ai.Person.transform).ToArray();
+            var at = walkers.Select(w => w.position).ToArray();
+            Play("wait 1");
             Assert.True(Find("PauseCanvas").activeSelf);
             Assert.Equal(0f, Player.transform.position.z, 2);
-            Play("click Resume", "wait 1");
+            Assert.Equal(at, walkers.Select(w => w.position));
+            Assert.Contains("not understood wait", Play("wait", "click Resume", "wait 1"));
             Assert.False(Find("PauseCanvas").activeSelf);
             Assert.True(Player.transform.position.z > 0.5f);
+            Assert.DoesNotContain(walkers.Zip(at), w => w.First.position == w.Second);
         }
 
         [Fact]
