@@ -83,10 +83,7 @@ namespace PixelGTA.Game
                     Show();
                     break;
                 case "where":
-                    var found = Host.FindAll(arg).FirstOrDefault();
-                    Console.WriteLine(found
-                        ? string.Format(CultureInfo.InvariantCulture, "{0} at {1} rotation {2} active {3}", arg, found.transform.position, found.transform.eulerAngles, found.activeInHierarchy)
-                        : "nothing named " + arg);
+                    Where(arg);
                     break;
                 case "quit":
                     Host.Quit();
@@ -98,12 +95,36 @@ namespace PixelGTA.Game
             return true;
         }
 
-        // NAME, or PARENT/CHILD for one of several objects of the same name (a shop panel's Buy).
-        private static GameObject Find(string name)
+        // NAME, or PARENT/CHILD for one of several objects of the same name (a shop panel's Buy); the first
+        // active one, or for where the first of all.
+        private static GameObject Find(string name, bool active = true)
         {
             var path = name.Split('/', 2);
             return Host.FindAll(path[0]).Select(o => path.Length > 1 ? o.transform.Find(path[1])?.gameObject : o)
-                .FirstOrDefault(o => o && o.activeInHierarchy);
+                .FirstOrDefault(o => o && (o.activeInHierarchy || !active));
+        }
+
+        // The object's place and state, and what a screen would show of it: its renderer and its particles.
+        private static void Where(string name)
+        {
+            var found = Find(name, false);
+            if (!found)
+            {
+                Console.WriteLine("nothing named " + name);
+                return;
+            }
+            var line = string.Format(CultureInfo.InvariantCulture, "{0} at {1} rotation {2} active {3}", name, found.transform.position, found.transform.eulerAngles, found.activeInHierarchy);
+            var renderer = found.GetComponent<Renderer>();
+            if (renderer)
+            {
+                line += string.Format(CultureInfo.InvariantCulture, " renderer {0} colour {1}", renderer.enabled ? "shown" : "hidden", renderer.material.color);
+            }
+            var particles = found.GetComponent<ParticleSystem>();
+            if (particles)
+            {
+                line += particles.isPlaying ? " playing" : " stopped";
+            }
+            Console.WriteLine(line);
         }
 
         private static void Press(string name, bool down)

@@ -53,9 +53,11 @@ namespace PixelGTA.Tests
             Host.LoadScene("Main");
             var master = Find<MasterCameraCS>("CameraRig");
             Play("wait 0.2", "key G", "wait 0.2");
-            Assert.InRange(Distance(), 0f, 2f);
+            Assert.InRange(Distance(), 0f, 0.01f);
+            Assert.Contains("active True renderer hidden", Play("where Player/Model"));
             Play("key G", "wait 0.2");
             Assert.InRange(Distance(), 3.9f, 4.1f);
+            Assert.Contains("active True renderer shown", Play("where Player/Model"));
             // Turned round, nothing stands behind the camera.
             Play("axis Mouse X 12", "wait 0.02", "axis Mouse X 0", "axis Mouse ScrollWheel -1", "wait 1");
             Assert.Equal(15f, master.preferredDistance);
@@ -67,19 +69,16 @@ namespace PixelGTA.Tests
         }
 
         [Fact]
-        public void AWallBetweenTheCameraAndThePlayerFadesAndComesBack()
+        public void ALampPostBetweenTheCameraAndThePlayerFadesAndComesBack()
         {
             Host.LoadScene("Main");
-            // Without collision the camera stays behind the wall.
-            Find<MCScrollCS>("CameraRig").EnableCameraCollision = false;
-            Find<MCScroll>("CameraRig").enableCameraCollision = false;
-            var wall = Find<MeshRenderer>("Wall");
-            Play("wait 0.2", "axis Vertical -1", "wait 2", "axis Vertical 0", "wait 0.1");
-            Assert.Equal("Transparent/Diffuse", wall.material.shader.name);
-            Assert.Equal(0.2f, wall.material.color.a);
-            Play("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 0.1");
-            Assert.Equal("Standard", wall.material.shader.name);
-            Assert.Equal(1f, wall.material.color.a);
+            var lamp = Find<MeshRenderer>("Lamp");
+            Play("wait 0.2", "axis Horizontal -1", "wait 0.6", "axis Horizontal 0", "wait 0.1");
+            Assert.Equal("Transparent/Diffuse", lamp.material.shader.name);
+            Assert.Equal(0.2f, lamp.material.color.a);
+            Play("axis Vertical 1", "wait 0.6", "axis Vertical 0", "wait 0.1");
+            Assert.Equal("Standard", lamp.material.shader.name);
+            Assert.Equal(1f, lamp.material.color.a);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace PixelGTA.Tests
             var bystander = Find("Bystander");
             bystander.transform.position = new Vector3(6, 0, 3);
             hp.DealDamage(110, DamageType.Person);
-            Assert.True(car.Smoke.isPlaying);
+            Assert.EndsWith(" playing", Play("where PlayerCar/Fire/Smoke").TrimEnd());
             Assert.False(car.Fire.isPlaying || car.Glow.isPlaying);
             Play("axis Mouse X 1", "wait 0.24", "axis Mouse X 0", "wait 0.1");
             Assert.True(car.Smoke.isPaused);
