@@ -67,6 +67,17 @@ namespace PixelGTA.Tests
             Assert.Equal(Color.gray, car.transform.Find("Model").GetComponent<Renderer>().material.color);
             Play("wait 10");
             Assert.False(car);
+
+            // An exploded pooled car comes out of its pool again whole: not burning, on its agent, able to burn.
+            var cars = Find<ReusableGameObject>("Cars");
+            var pooled = Find<CarMoveHandler>("Car0");
+            pooled.GetComponent<HPHandler>().DealDamage(300, DamageType.Person);
+            cars.Despawn(pooled.gameObject);
+            cars.Spawn(new Vector3(30, 0, -30), -1, null, false, pooled.gameObject);
+            Assert.False(pooled.Smoke.isPlaying || pooled.Glow.isPlaying || pooled.Fire.isPlaying);
+            Assert.True(pooled.GetComponent<NavMeshAgent>().isOnNavMesh);
+            pooled.GetComponent<HPHandler>().DealDamage(110, DamageType.Person);
+            Assert.True(pooled.Smoke.isPlaying);
         }
 
         [Fact]

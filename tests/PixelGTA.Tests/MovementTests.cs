@@ -48,6 +48,7 @@ namespace PixelGTA.Tests
             Play("wait 0.5", "click Previous", "wait 1.1", "click Previous", "wait 0.6");
             Assert.Equal("Sword", collection.CurrentWeapon.WeaponName);
             Assert.Equal("Sword", icon.sprite.name);
+            Assert.Contains("Bullets: " + System.Environment.NewLine, Play("show"));
             var player = Find("Player").transform;
             Assert.True(player.Find("Sword").gameObject.activeSelf);
             Assert.False(player.Find("Automat").gameObject.activeSelf);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using PixelGTA.Scripts;
+using PixelGTA.Scripts.ThirdPerson;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,16 @@ namespace PixelGTA.Tests
             var start = cars.Select(c => c.transform.position).ToArray();
             Play("wait 3");
             Assert.All(cars.Zip(start), p => Assert.True(Vector3.Distance(p.First.transform.position, p.Second) > 8));
+
+            // A person killed and taken back by its pool walks its route again when handed out.
+            var man = people[0];
+            var at = man.transform.position;
+            man.GetComponent<HPHandler>().DealDamage(100, DamageType.Person);
+            Play("wait 0.2");
+            Find<ReusableGameObject>("Pedestrians").Spawn(at, -1, null, false, man);
+            Play("wait 6");
+            Assert.True(man.GetComponentInChildren<AIController>().isActiveAndEnabled);
+            Assert.True(Vector3.Distance(man.transform.position, at) > 1);
 
             Find("Player").transform.position = new Vector3(200, 0, 0);
             Play("wait 1.5");

@@ -67,6 +67,7 @@ namespace PixelGTA.Scripts
 					AmmunitionInfo.UpdateInfo += UpdateInfo;
 					if (AmmunitionInfo.UpdateInfo != null) AmmunitionInfo.UpdateInfo();
 				}
+				else if (UpdateInfo != null) UpdateInfo();
 				CurrentWeapon.gameObject.SetActive(_holder != null);
 			}
 		}

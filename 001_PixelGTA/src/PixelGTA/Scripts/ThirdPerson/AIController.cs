@@ -49,6 +49,8 @@ namespace PixelGTA.Scripts.ThirdPerson
         {
             Target = null;
             _behaviour.Clear();
+            _agent.enabled = true;
+            enabled = true;
         }
 
         protected override void OnEnable()

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace PixelGTA.Scripts.ThirdPerson
 {
     [RequireComponent(typeof(RCCCarControllerV2))]
-    public class CarMoveHandler : VehicleMoveHandler
+    public class CarMoveHandler : VehicleMoveHandler, IRefreshable
     {
         public new static readonly VehicleType Type = VehicleType.Car;
         private RCCCarControllerV2 _carController;
@@ -41,6 +41,15 @@ namespace PixelGTA.Scripts.ThirdPerson
         {
             _hpHandler.UpdateHpStatus -= UpdateHPStatus;
             _hpHandler.Death -= Death;
+        }
+
+        public void Refresh()
+        {
+            enabled = true;
+            GetComponent<NavMeshAgent>().enabled = true;
+            Smoke.Stop();
+            Glow.Stop();
+            Fire.Stop();
         }
 
         public override void Move(Vector3 desiredMove)
