@@ -27,18 +27,16 @@ public class CrossHandler : MonoBehaviour
 
 		public Transform Up;
 
-		public Cross()
-		{
-			Transforms = new[] { Up, Right, Down, Left };
-		}
-
 		/// <summary>
 		/// Gets the transforms.
 		/// </summary>
 		/// <value>
 		/// The transforms.
 		/// </value>
-		public Transform[] Transforms { get; private set; }
+		public Transform[] Transforms
+		{
+			get { return new[] { Up, Right, Down, Left }; }
+		}
 
 		/// <summary>
 		/// Gets or sets the transform at the specified index (0 up, 1 right, 2 down, 3 left).

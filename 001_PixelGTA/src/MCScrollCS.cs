@@ -178,6 +178,7 @@ public class MCScrollCS : MonoBehaviour {
 	/// <summary>
 	/// Mesh object will be hides when camera get in certain distance.
 	/// </summary>
+	[System.Serializable]
 	public class MeshHiding {
 
 		public bool EnableMeshHiding = false;					// 	Enables Mesh Hiding

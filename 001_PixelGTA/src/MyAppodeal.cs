@@ -25,7 +25,7 @@ public class MyAppodeal : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
 	{
 	    get
 	    {
-	        if (_instance == null)
+	        if (ReferenceEquals(_instance, null))
 	        {
 	            _instance = new MyAppodeal();
 	        }

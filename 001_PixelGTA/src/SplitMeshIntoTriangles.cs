@@ -74,14 +74,17 @@ public class SplitMeshIntoTriangles : MonoBehaviour {
                 meshFilter.mesh = newMesh;
                 gameObject.AddComponent<BoxCollider>();
                 gameObject.AddComponent<Rigidbody>();
-                Destroy(gameObject, 5f + Random.Range(0f, 5f));
+                float lifetime = 5f + Random.Range(0f, 5f);
+                Destroy(gameObject, lifetime);
+                Destroy(newMesh, lifetime);
             }
 
         }
         r.enabled = false;
         Destroy(target);
+        Destroy(mesh);
     }
     private void OnValidate() {
-        Split = _split;
+        if (Application.isPlaying) Split = _split;
     }
 }

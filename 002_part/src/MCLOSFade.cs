@@ -38,6 +38,7 @@ using System;
      private MasterCameraCS camController;
      private RaycastHit[] fadeHits;
      private List<Collider> fadeHitCollider;
+     private List<Renderer> fadeHitRenderer;
      private List<Shader> fadeHitShader;
      private List<float> fadeHitShaderAlpha;
  
@@ -45,6 +46,7 @@ using System;
      {
          camController = GetComponent(typeof(MasterCameraCS)) as MasterCameraCS;
          fadeHitCollider = new List<Collider>();
+         fadeHitRenderer = new List<Renderer>();
          fadeHitShader = new List<Shader>();
          fadeHitShaderAlpha = new List<float>();
          //add the fading layer to the mixture so that the obstructions are detected
@@ -72,15 +74,8 @@ using System;
              for (int i = fadeHitCollider.Count; i > 0; i--)
              {
                  int j = i - 1;
-                 Collider _collider = fadeHitCollider[j] as Collider;
-                 List<Renderer> renderers = new List<Renderer>();
-                 if (_collider.GetComponent<Renderer>()) renderers.Add(_collider.GetComponent<Renderer>());
-
-                 if (renderers.Count == 0)
-                 {
-                     Component[] rends = _collider.gameObject.GetComponentsInChildren(typeof(Renderer));
-                     for (int k = 0; k < rends.Length; k++) renderers.Add((Renderer)rends[k]);
-                 }
+                 //each entry returns its own renderer, which is gone if the obstruction was destroyed
+                 List<Renderer> renderers = new List<Renderer> { fadeHitRenderer[j] };
 
                  for (int k = 0; k < renderers.Count; k++) if (renderers[k])
                  {
@@ -100,6 +95,7 @@ using System;
                  fadeHitShader.RemoveAt(fadeHitShader.Count - 1);
                  fadeHitShaderAlpha.RemoveAt(fadeHitShaderAlpha.Count - 1);
                  fadeHitCollider.RemoveAt(fadeHitCollider.Count - 1);
+                 fadeHitRenderer.RemoveAt(fadeHitRenderer.Count - 1);
              }
          }
 
@@ -121,6 +117,7 @@ using System;
                  if (renderers[j].material.shader.name == fadeShader) if (renderers[j].material.color.a == fadeOutAlpha) continue;
                  //add to our "currently fading" collection
                  fadeHitCollider.Add(_rayCastHit.collider);
+                 fadeHitRenderer.Add(renderers[j]);
                  //store the previous shader
                  if (renderers[j])
                  {

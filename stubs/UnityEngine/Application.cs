@@ -24,6 +24,12 @@ namespace UnityEngine
             logMessageReceived?.Invoke(condition, stackTrace, type);
         }
 
+        // The host is always in play mode: there is no editor.
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
         public static string persistentDataPath { get; internal set; } = DefaultDataPath();
 
         internal static string DefaultDataPath()

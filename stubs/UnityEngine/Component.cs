@@ -6,9 +6,26 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+
     public class Component : Object
     {
         internal GameObject _gameObject;
+
+        // As in Unity, a destroyed component's component look-ups throw.
+        private GameObject Live
+        {
+            get
+            {
+                if (_destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+                return _gameObject;
+            }
+        }
 
         public GameObject gameObject
         {
@@ -39,37 +56,37 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return _gameObject.GetComponent<T>();
+            return Live.GetComponent<T>();
         }
 
         public Component GetComponent(Type type)
         {
-            return _gameObject.GetComponent(type);
+            return Live.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return _gameObject.GetComponentInChildren<T>(includeInactive);
+            return Live.GetComponentInChildren<T>(includeInactive);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
-            return _gameObject.GetComponentInChildren(type, includeInactive);
+            return Live.GetComponentInChildren(type, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return _gameObject.GetComponentsInChildren<T>(includeInactive);
+            return Live.GetComponentsInChildren<T>(includeInactive);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
-            return _gameObject.GetComponentsInChildren(type, includeInactive);
+            return Live.GetComponentsInChildren(type, includeInactive);
         }
 
         public T GetComponentInParent<T>()
         {
-            return _gameObject.GetComponentInParent<T>();
+            return Live.GetComponentInParent<T>();
         }
 
         public void SendMessage(string methodName)

@@ -73,12 +73,35 @@ namespace PixelGTA.Tests
         {
             Host.LoadScene("Main");
             var lamp = Find<MeshRenderer>("Lamp");
+            // A sign's collider holds two renderers of their own shader and alpha; a faded box is destroyed.
+            var sign = new GameObject("Sign");
+            sign.transform.position = new Vector3(-3, 1.65f, -1);
+            sign.transform.localScale = Vector3.one * 0.1f;
+            sign.AddComponent<BoxCollider>();
+            new GameObject("Plain").AddComponent<MeshRenderer>().transform.parent = sign.transform;
+            var glass = new GameObject("Glass").AddComponent<MeshRenderer>();
+            glass.transform.parent = sign.transform;
+            glass.material.shader = Shader.Find("Legacy Shaders/Diffuse");
+            glass.material.color = new Color(1, 1, 1, 0.6f);
+            var box = new GameObject("Box");
+            box.AddComponent<BoxCollider>();
+            box.AddComponent<MeshRenderer>();
+            box.transform.position = new Vector3(-3, 1.65f, -1.5f);
+            box.transform.localScale = sign.transform.localScale;
             Play("wait 0.2", "axis Horizontal -1", "wait 0.6", "axis Horizontal 0", "wait 0.1");
             Assert.Equal("Transparent/Diffuse", lamp.material.shader.name);
             Assert.Equal(0.2f, lamp.material.color.a);
-            Play("axis Vertical 1", "wait 0.6", "axis Vertical 0", "wait 0.1");
+            Assert.Equal(0.2f, glass.material.color.a);
+            Assert.Equal(0.2f, box.GetComponent<Renderer>().material.color.a);
+            Object.Destroy(box);
+            var output = Play("wait 0.1", "axis Vertical 1", "wait 0.6", "axis Vertical 0", "wait 0.1");
+            Assert.DoesNotContain("Error", output);
             Assert.Equal("Standard", lamp.material.shader.name);
             Assert.Equal(1f, lamp.material.color.a);
+            Assert.Equal("Standard", sign.GetComponentInChildren<Renderer>().material.shader.name);
+            Assert.Equal(1f, sign.GetComponentInChildren<Renderer>().material.color.a);
+            Assert.Equal("Legacy Shaders/Diffuse", glass.material.shader.name);
+            Assert.Equal(0.6f, glass.material.color.a);
         }
     }
 }

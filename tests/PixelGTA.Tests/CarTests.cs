@@ -81,13 +81,18 @@ namespace PixelGTA.Tests
             Assert.True(pooled.Smoke.isPlaying);
 
             // The Example scene's Split breaks its car's quad into two falling triangles, with the blast.
+            // Their meshes go with the model and with each triangle.
             Host.LoadScene("Example");
+            var quad = Find<MeshFilter>("Model").mesh;
             Play("click Split", "wait 1");
+            var triangle = Find<MeshFilter>("Triangle 1").mesh;
             Assert.True(Find("Triangle 1").transform.position.y < 0);
             Assert.Empty(Host.FindAll("Model"));
+            Assert.False(quad);
             Assert.True(Find<ParticleSystem>("Blast").isPlaying);
             Play("wait 10");
             Assert.Empty(Host.FindAll("Triangle 0").Concat(Host.FindAll("SplitCar")));
+            Assert.False(triangle);
         }
 
         [Fact]

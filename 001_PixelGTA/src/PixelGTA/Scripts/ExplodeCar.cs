@@ -1,5 +1,5 @@
 /*
- * Blows up a car when Explode is set to true, from code or from the inspector. The child explosion
+ * Blows up a car when Explode is set to true, from code or from the inspector in play mode. The child explosion
  * fires at once, the body is thrown upward and the car controller is disabled. Ten seconds later
  * the car is removed through its pool or destroyed.
  */
@@ -67,7 +67,8 @@ namespace PixelGTA.Scripts
 
 		private void OnValidate()
 		{
-			Explode = _explode;
+			if (Application.isPlaying)
+				Explode = _explode;
 		}
 	}
 }

@@ -47,6 +47,8 @@ namespace PixelGTA.Scripts
 		[SerializeField]
 		private int _points;
 
+		private Coroutine _display;
+
 		public Text MassageField;
 
 		public bool ResetData;
@@ -180,8 +182,8 @@ namespace PixelGTA.Scripts
 
 		public void DisplayText(string text)
 		{
-			StopCoroutine(Display(text));
-			StartCoroutine(Display(text));
+			if (_display != null) StopCoroutine(_display);
+			_display = StartCoroutine(Display(text));
 		}
 
 		public static void UpdateScore(float dif)

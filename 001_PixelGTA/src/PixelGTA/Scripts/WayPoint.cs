@@ -26,7 +26,7 @@ namespace PixelGTA.Scripts
 					normal =
 					{
 						textColor = Color.black,
-						background = Texture2D.blackTexture
+						background = new Texture2D(4, 4)
 					},
 					alignment = TextAnchor.UpperCenter
 				};
