@@ -37,11 +37,16 @@ namespace PixelGTA.Tests
             Play("click WatchAds", "click Next", "wait 1", "click Unlock");
             Assert.True(bazooka.transform.Find("Buy").gameObject.activeSelf);
             Assert.Equal("Bazooka", bazooka.GetComponent<Image>().sprite.name);
+            var pistol = (GunHandler)Carried[0];
+            pistol.CurrentAmmunition = 3;
+            pistol.TotalAmmunition = 2;
             Play("click WeaponPanel3/Buy");
             Assert.Equal((3200, "Bazooka"), (GameData.Points, Carried.CurrentWeapon.WeaponName));
-            // The rounds bought for the Automat are still carried after another purchase.
+            // The rounds bought for the Automat are still carried after another purchase, and the
+            // pistol's five rounds, less than a clip, are not counted twice.
             var automat = (GunHandler)Carried[1];
             Assert.Equal(150, automat.CurrentAmmunition + automat.TotalAmmunition);
+            Assert.Equal((5, 0), (pistol.CurrentAmmunition, pistol.TotalAmmunition));
         }
 
         [Fact]
@@ -55,7 +60,7 @@ namespace PixelGTA.Tests
             Assert.False(Shop.WeaponsInfo[1].Bought);
             Assert.Single(Carried);
             Play("click Previous", "wait 1", "click Previous", "wait 1", "click WeaponPanel4/Buy");
-            Assert.Equal(200, GameData.Points);
+            Assert.Equal((200, "Sword"), (GameData.Points, Carried.CurrentWeapon.WeaponName));
             Shop.BuyAmmo();
             Assert.Equal(200, GameData.Points);
             Play("click Next", "wait 1");

@@ -322,14 +322,10 @@ namespace PixelGTA.Scripts
                     continue;
                 }
                 int ammo = WeaponsInfo[i].AmmoAmount;
-                // The whole saved amount goes to loaded ammo; when it exceeds AmmunitionCapacity,
-                // the amount over capacity is written to the reserve, and otherwise the reserve is
-                // left unchanged.
+                // Loaded ammo takes the saved amount up to AmmunitionCapacity and the reserve the
+                // amount over it, or none, since the setters clamp.
                 gunHandler.CurrentAmmunition = ammo;
-                if (ammo > gunHandler.AmmunitionCapacity)
-                {
-                    gunHandler.TotalAmmunition = ammo - gunHandler.AmmunitionCapacity;
-                }
+                gunHandler.TotalAmmunition = ammo - gunHandler.AmmunitionCapacity;
             }
 
             // GetInt returns 0 when no selection has been saved yet.

@@ -81,6 +81,12 @@ namespace PixelGTA.Scripts
 
 		protected override void SetItem(int index, WeaponHandler item)
 		{
+			if (index == _currentWeaponID)
+			{
+				CurrentWeapon.gameObject.SetActive(false);
+				if (AmmunitionInfo != null) AmmunitionInfo.UpdateInfo -= UpdateInfo;
+				_currentWeaponID = -1;
+			}
 			base.SetItem(index, item);
 			item.Holder = _holder;
 			CurrentWeaponID = index;
@@ -89,8 +95,15 @@ namespace PixelGTA.Scripts
 		protected override void RemoveItem(int index)
 		{
 			this[index].Holder = null;
+			if (CurrentWeapon != null) CurrentWeapon.gameObject.SetActive(false);
+			if (AmmunitionInfo != null)
+			{
+				AmmunitionInfo.UpdateInfo -= UpdateInfo;
+			}
 			base.RemoveItem(index);
-			CurrentWeaponID = index - 1;
+			_currentWeaponID = -1;
+			// index - 1, wrapping to the last weapon as the setter does; an emptied collection keeps -1.
+			CurrentWeaponID = index == 0 ? Count - 1 : index - 1;
 		}
 
 		protected override void ClearItems()
