@@ -2,6 +2,7 @@ using System.Linq;
 using PixelGTA.Scripts;
 using PixelGTA.Scripts.ThirdPerson;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace PixelGTA.Tests
@@ -19,6 +20,11 @@ namespace PixelGTA.Tests
             Assert.True(Find("Gas").activeSelf);
             var clip = radio.clip;
             Assert.StartsWith("Radio", clip.name);
+            // In the car the HP bar follows the car, not the person left on foot.
+            Find<HPHandler>("Player").DealDamage(50, DamageType.Person);
+            Assert.Equal(Color.green, Find<Image>("HP3").color);
+            Find<HPHandler>("PlayerCar").DealDamage(60, DamageType.Person);
+            Assert.Equal(Color.gray, Find<Image>("HP4").color);
 
             Play("down Gas", "wait 2", "down Left", "wait 0.5", "up Left", "up Gas");
             var car = Find("PlayerCar").transform;
@@ -34,6 +40,11 @@ namespace PixelGTA.Tests
             Assert.True(Find("Attack").activeSelf);
             Assert.False(Find("Gas").activeSelf);
             Assert.Equal("Background", radio.clip.name);
+
+            // A car that explodes under the player ends the game.
+            Play("click GetInCar", "wait 0.1");
+            Find<HPHandler>("PlayerCar").DealDamage(300, DamageType.Person);
+            Assert.True(Find("DeathCanvas").activeSelf);
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace PixelGTA.Scripts
 		public static System.Action Pop(this Stack<System.Action> stack, out string methodName)
 		{
 			System.Action action = stack.Pop();
-			methodName = stack.Peek().Method.Name;
+			methodName = stack.Count > 0 ? stack.Peek().Method.Name : string.Empty;
 			return action;
 		}
 

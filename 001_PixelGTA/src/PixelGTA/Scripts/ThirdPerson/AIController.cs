@@ -107,7 +107,7 @@ namespace PixelGTA.Scripts.ThirdPerson
                 InVehicle = true;
             }
 
-            _hp = Person.GetComponentInChildren<HPHandler>();
+            _hp = Person.GetComponentInChildren<HPHandler>(true);
             _hp.Death += Death;
             _hp.TookDamage += OnTookDamage;
 

@@ -1,9 +1,9 @@
 /*
  * Routes player actions to whichever MoveHandler has control, either the person on foot or a
  * vehicle. Start infers which one it is from the handler's type, and entering or leaving a vehicle
- * swaps MoveHandler and the subscription to that vehicle's GetOut event. While enabled, the
- * controller listens for the current handler's HPHandler Death event and disables itself when it
- * fires.
+ * swaps MoveHandler, the Death subscription and the subscription to that vehicle's GetOut event.
+ * While enabled, the controller listens for the current handler's HPHandler Death event and
+ * disables itself when it fires.
  */
 using UnityEngine;
 
@@ -121,19 +121,26 @@ namespace PixelGTA.Scripts.ThirdPerson
             // A null result leaves the person in control and changes nothing else.
             if (Vehicle == null) return;
 
+            this.MoveHandler.GetComponentInChildren<HPHandler>().Death -= Death;
             Vehicle.GetInVehicle(Person);
             this.MoveHandler = Vehicle;
+            this.MoveHandler.GetComponentInChildren<HPHandler>().Death += Death;
             Vehicle.GetOut += GetOutVehicle;
         }
         protected virtual void GetOutVehicle()
         {
             // Control returns to the person before the vehicle releases them; the rotation reset
             // stands the person upright, and unsubscribing stops a later GetOut from this vehicle
-            // from calling back here.
+            // from calling back here. Death moves from the vehicle to the person; AIController
+            // listens to its person's Death itself, so that subscription is made once.
+            this.MoveHandler.GetComponentInChildren<HPHandler>().Death -= Death;
             this.MoveHandler = Person;
             Vehicle.GetOutVehicle();
             Person.transform.rotation = Quaternion.identity;
             Vehicle.GetOut -= GetOutVehicle;
+            var hp = this.MoveHandler.GetComponentInChildren<HPHandler>();
+            hp.Death -= Death;
+            hp.Death += Death;
         }
 
         protected virtual void Death()

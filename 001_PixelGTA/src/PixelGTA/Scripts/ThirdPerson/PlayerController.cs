@@ -38,7 +38,6 @@ namespace PixelGTA.Scripts.ThirdPerson
 
 			foreach (var playerUiObjects in PlayerUISettings.PlayerUIObjects) playerUiObjects.SetActive(false);
 			foreach (var vehicleUiObjects in PlayerUISettings.VehicleUIObjects) vehicleUiObjects.SetActive(false);
-			SubscribeHP(MoveHandler, true);
 			ChangeControlStyle();
 		}
 

@@ -21,7 +21,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
 		[SerializeField, Range(
 			1f,
-			4f)] protected readonly float GravityMultiplier = 2f;
+			4f)] protected float GravityMultiplier = 2f;
 
 		[SerializeField] protected float AnimSpeedMultiplier = 1f;
 		[SerializeField] protected float GroundCheckDistance = 0.1f;
