@@ -38,6 +38,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
 			foreach (var playerUiObjects in PlayerUISettings.PlayerUIObjects) playerUiObjects.SetActive(false);
 			foreach (var vehicleUiObjects in PlayerUISettings.VehicleUIObjects) vehicleUiObjects.SetActive(false);
+			SubscribeHP(MoveHandler, true);
 			ChangeControlStyle();
 		}
 
@@ -132,6 +133,8 @@ namespace PixelGTA.Scripts.ThirdPerson
 			var hp = controller.GetComponentInChildren<HPHandler>();
 			if (sub)
 			{
+				// Subscribed once, though Start and ChangeControlStyle both subscribe the handler.
+				hp.UpdateHpStatus -= UpdateHPStatus;
 				hp.UpdateHpStatus += UpdateHPStatus;
 				hp.OnHPChanged();
 			}
