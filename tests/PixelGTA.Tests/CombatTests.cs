@@ -67,12 +67,20 @@ namespace PixelGTA.Tests
             Play("wait 0.2", "click Attack", "wait 0.6");
             Assert.Contains("Bullets: 0/4", Play("show"));
             var rocket = Active("Rocket");
+            // A blast effect on the rocket, whose particles its explosion scales.
+            var blast = new GameObject("Blast").AddComponent<ParticleSystem>();
+            blast.transform.SetParent(rocket.transform, false);
             Assert.InRange(rocket.transform.position.z, 1, 11);
             Play("wait 0.8");
             Assert.False(rocket.transform.Find("Bomb").gameObject.activeSelf);
+            var first = blast.startSize;
             Assert.InRange(Find<HPHandler>("Bystander").HP, 1, 99);
             Play("wait 1");
             Assert.False(rocket.activeSelf);
+
+            // Fired on until its pool hands the same rocket out again, its blast is no bigger.
+            Play("click Reload", "wait 1.1", "click Attack", "wait 2.5", "click Reload", "wait 1.1", "click Attack", "wait 1.5");
+            Assert.InRange(blast.startSize, 1, first);
         }
 
         [Fact]
@@ -103,6 +111,14 @@ namespace PixelGTA.Tests
             Assert.Contains("Bullets: 10/24", Play("show"));
             Play("click Reload", "wait 1.1");
             Assert.Contains("Bullets: 12/22", Play("show"));
+
+            // The Thrower's grenade loads its whole reserve; with none left there is nothing to reload.
+            var grenade = Find("Thrower").GetComponentInChildren<ProjectileHandler>();
+            grenade.TotalAmmunition = 2;
+            Find<PixelGTA.Scripts.ThirdPerson.PersonHandler>("Thrower").StartReload();
+            Play("wait 1.1");
+            Assert.Equal(new[] { 2, 0 }, new[] { grenade.CurrentAmmunition, grenade.TotalAmmunition });
+            Assert.False(grenade.Reload());
         }
 
         [Fact]

@@ -56,6 +56,16 @@ namespace PixelGTA.Tests
             Assert.Equal(100, hp.HP);
             GameData.StarStatus = 1200;
             Assert.Equal(CopsBehaviour.Searching, GameData.CopsBehaviour);
+            // A searching cop finds the player standing straight ahead of it at its next look
+            // (pedestrians taken away, as they walk the same routes and would stand between).
+            var pedestrians = Find<ReusableGameObject>("Pedestrians");
+            pedestrians.MaxGameObjectsOnScene = 0;
+            Array.ForEach(Spawned("Pedestrians"), man => pedestrians.Despawn(man));
+            var cop = UnityEngine.Object.FindObjectsOfType<AIController>().First(ai => ai.Person && ai.Person.Type == PersonType.Cop);
+            Play("wait 0.96");
+            hp.transform.position = cop.Person.transform.position + cop.Person.transform.forward * 3;
+            Play("wait 0.1");
+            Assert.Equal(hp.transform, cop.Target);
             Play("wait 15");
             Assert.True(hp.HP < 100);
         }

@@ -2,7 +2,8 @@
  * After a delay, blasts everything within 2 × Multiplier units. Each touched rigidbody is pushed
  * once and each collider on the damageable layer is damaged through its HPHandler. Then the child
  * particles replay scaled by Multiplier and the sound plays. The component arms itself in Start
- * with Delay, and StopTicking cancels a pending blast.
+ * with Delay, and StopTicking cancels a pending blast. Refresh, called when a pool takes the object
+ * back, restores the particles' start values, so a reused explosion scales them from these again.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,8 @@ namespace PixelGTA.Scripts
 		public bool ColorAfterExplosion;
 
 		private AudioSource _audioSource;
+		// Each child particle system's start size, speed and lifetime from before its first blast.
+		private readonly Dictionary<ParticleSystem, Vector3> _initialStarts = new Dictionary<ParticleSystem, Vector3>();
 		public bool AddForce = true;
 
 		public float DamageMultiplyer = 1f;
@@ -106,6 +109,8 @@ namespace PixelGTA.Scripts
 
 			for (var i = 0; i < systems.Length; i++)
 			{
+				if (!_initialStarts.ContainsKey(systems[i]))
+					_initialStarts.Add(systems[i], new Vector3(systems[i].startSize, systems[i].startSpeed, systems[i].startLifetime));
 				systems[i].startSize *= Multiplier;
 				systems[i].startSpeed *= Multiplier;
 				// Lifetime scales by the midpoint of Multiplier and 1, so Multiplier 3 lengthens
@@ -133,6 +138,12 @@ namespace PixelGTA.Scripts
 
 		public void Refresh()
 		{
+			foreach (var initial in _initialStarts)
+			{
+				initial.Key.startSize = initial.Value.x;
+				initial.Key.startSpeed = initial.Value.y;
+				initial.Key.startLifetime = initial.Value.z;
+			}
 			if (ColorAfterExplosion)
 			{
 				StaticMethods.SetColor(StaticMethods.GetBaseParent(transform).GetComponentsInChildren<Renderer>(), Color.white);

@@ -27,7 +27,9 @@ namespace PixelGTA.Scripts
 
         public virtual bool Reload()
         {
-            CurrentAmmunition -= 1;
+            if (TotalAmmunition < 1) return false;
+            CurrentAmmunition += TotalAmmunition;
+            TotalAmmunition = 0;
             return true;
         }
 

@@ -33,7 +33,7 @@ namespace PixelGTA.Scripts
 			Vector3 targetDirOnPlane = new Vector3(targetDirection.x, 0, targetDirection.z).normalized;
 			//forward - 1, back -(-1), among
 			float dot = Vector3.Dot(watcherForward, targetDirOnPlane);
-			return dot >= 0 && dot < angle;
+			return dot >= angle;
 		}
 
 		public static bool InFrontArc(Vector3 velocity, Transform watcher, Vector3 target, float angle = 0.5f)
@@ -47,7 +47,7 @@ namespace PixelGTA.Scripts
 			Vector3 targetDirOnPlane = new Vector3(targetDirection.x, 0, targetDirection.z).normalized;
 			//forward - 1, back -(-1), among
 			float dot = Vector3.Dot(watcherForward, targetDirOnPlane);
-			return dot >= 0 && dot < angle;
+			return dot >= angle;
 		}
 
 		public static Transform GetBaseParent(this Transform transform)

@@ -108,9 +108,12 @@ namespace PixelGTA.Scripts.ThirdPerson
             
             foreach (var contactPoint in col.contacts)
             {
-                var dmg = Vector3.Dot(col.contacts[0].normal, col.relativeVelocity)*Rigidbody.mass/20;
+                var dmg = Vector3.Dot(contactPoint.normal, col.relativeVelocity)*Rigidbody.mass/20;
                 if (dmg > 0)
+                {
                     hpHandler.DealDamage(dmg, DamageType.Person, transform);
+                    break;
+                }
             }
         }
     }

@@ -125,7 +125,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 		protected virtual void Reload()
 		{
 			if (Weapons.WeaponStatus != WeaponStatus.Reloading) return;
-			var reload = (Weapons.CurrentWeapon as GunHandler).Reload();
+			var reload = (Weapons.CurrentWeapon as IHasAmmunition).Reload();
 			Animator.SetBool("Reload", reload);
 			Weapons.WeaponStatus = reload ? WeaponStatus.Reloading : WeaponStatus.Free;
 			if (!HasWeaponAnimation && reload) StartCoroutine(CoolDown(0.5f, ReloadStopped));
