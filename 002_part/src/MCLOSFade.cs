@@ -75,19 +75,19 @@ using System;
              {
                  int j = i - 1;
                  //each entry returns its own renderer, which is gone if the obstruction was destroyed
-                 List<Renderer> renderers = new List<Renderer> { fadeHitRenderer[j] };
+                 Renderer _renderer = fadeHitRenderer[j];
 
-                 for (int k = 0; k < renderers.Count; k++) if (renderers[k])
+                 if (_renderer)
                  {
                      //return this object
-                     renderers[k].material.shader = fadeHitShader[j];
+                     _renderer.material.shader = fadeHitShader[j];
                      //check if this material has a color
-                     if (renderers[k].material.HasProperty("_Color"))
+                     if (_renderer.material.HasProperty("_Color"))
                      {
                          //get the color for this object
-                         Color _color = renderers[k].material.color;
+                         Color _color = _renderer.material.color;
                          //reassign the returning color with a the original color alpha
-                         renderers[k].material.color = _color = new Color(_color.r, _color.g, _color.b, fadeHitShaderAlpha[j]);
+                         _renderer.material.color = _color = new Color(_color.r, _color.g, _color.b, fadeHitShaderAlpha[j]);
                      }
                  }
 

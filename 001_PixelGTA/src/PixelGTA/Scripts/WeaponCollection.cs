@@ -81,12 +81,7 @@ namespace PixelGTA.Scripts
 
 		protected override void SetItem(int index, WeaponHandler item)
 		{
-			if (index == _currentWeaponID)
-			{
-				CurrentWeapon.gameObject.SetActive(false);
-				if (AmmunitionInfo != null) AmmunitionInfo.UpdateInfo -= UpdateInfo;
-				_currentWeaponID = -1;
-			}
+			if (index == _currentWeaponID) Deselect();
 			base.SetItem(index, item);
 			item.Holder = _holder;
 			CurrentWeaponID = index;
@@ -95,15 +90,20 @@ namespace PixelGTA.Scripts
 		protected override void RemoveItem(int index)
 		{
 			this[index].Holder = null;
-			if (CurrentWeapon != null) CurrentWeapon.gameObject.SetActive(false);
-			if (AmmunitionInfo != null)
-			{
-				AmmunitionInfo.UpdateInfo -= UpdateInfo;
-			}
+			Deselect();
 			base.RemoveItem(index);
-			_currentWeaponID = -1;
 			// index - 1, wrapping to the last weapon as the setter does; an emptied collection keeps -1.
 			CurrentWeaponID = index == 0 ? Count - 1 : index - 1;
+		}
+
+		/// <summary>
+		/// Deactivates and unsubscribes the current weapon and leaves none selected, before its slot changes.
+		/// </summary>
+		private void Deselect()
+		{
+			if (CurrentWeapon != null) CurrentWeapon.gameObject.SetActive(false);
+			if (AmmunitionInfo != null) AmmunitionInfo.UpdateInfo -= UpdateInfo;
+			_currentWeaponID = -1;
 		}
 
 		protected override void ClearItems()
