@@ -81,7 +81,7 @@ public class BannerLoader : MonoBehaviour {
 
 		MyBanner myBannerNow = BM.MyBannerGet ();
 
-		while (!myBannerNow.IsLoading) {
+		while (!myBannerNow.IsLoaded) {
 			yield return null;
 		}
 

@@ -22,10 +22,10 @@ public class DestroyOffScreen : MonoBehaviour
 			_far = cam.farClipPlane;
 		}
 
-		StartCoroutine(CheckDisatnce());
+		StartCoroutine(CheckDistance());
 	}
 
-	private IEnumerator CheckDisatnce()
+	private IEnumerator CheckDistance()
 	{
 		while (true)
 		{

@@ -14,7 +14,7 @@ public class MyBanner {
 	}
 
 	// True once the image has been loaded.
-	public bool IsLoading {
+	public bool IsLoaded {
 		get { return appSprite != null; }
 	}
 

@@ -72,13 +72,13 @@ namespace PixelGTA.Scripts
 			var cols = Physics.OverlapSphere(transform.position, r);
 
 			var rigidbodies = new List<Rigidbody>();
-			var hpHanlers = new List<Collider>();
+			var damagableColliders = new List<Collider>();
 
 			// Each rigidbody is listed once, so a body with several colliders is pushed only once.
 			for (var i = 0; i < cols.Length; i++)
 			{
-				if (cols[i].gameObject.layer == StaticMethods.DamagableLayer && !hpHanlers.Contains(cols[i]))
-					hpHanlers.Add(cols[i]);
+				if (cols[i].gameObject.layer == StaticMethods.DamagableLayer && !damagableColliders.Contains(cols[i]))
+					damagableColliders.Add(cols[i]);
 
 				if (cols[i].attachedRigidbody != null && !rigidbodies.Contains(cols[i].attachedRigidbody))
 					rigidbodies.Add(cols[i].attachedRigidbody);
@@ -95,13 +95,13 @@ namespace PixelGTA.Scripts
 				}
 			}
 
-			for (var i = 0; i < hpHanlers.Count; i++)
+			for (var i = 0; i < damagableColliders.Count; i++)
 			{
-				var hp = hpHanlers[i].GetComponent<HPHandler>();
+				var hp = damagableColliders[i].GetComponent<HPHandler>();
 				// Damage falls with squared distance: ExplosionForce 4 deals 1 at 2 units and 16
 				// at 0.5 units. A given dealer marks it as person damage, otherwise it counts as
 				// environment damage.
-				hp.DealDamage(DamageMultiplyer * ExplosionForce / (hpHanlers[i].transform.position - transform.position).sqrMagnitude,
+				hp.DealDamage(DamageMultiplyer * ExplosionForce / (damagableColliders[i].transform.position - transform.position).sqrMagnitude,
 					damageDealer ? DamageType.Person : DamageType.Enviroment, damageDealer);
 			}
 

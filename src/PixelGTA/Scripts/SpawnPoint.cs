@@ -48,8 +48,8 @@ namespace PixelGTA.Scripts
 			}
 
 			if (go == null || go.GetComponentInChildren<ThirdPerson.AIController>()) return;
-			var ply = GameData.GetHolder("AISpirits");
-			var aigo = ply.Spawn(transform.position, -1, go.transform);
+			var spirits = GameData.GetHolder("AISpirits");
+			var aigo = spirits.Spawn(transform.position, -1, go.transform);
 			aigo.name = "AISpirit";
 			if (Type == ReusableGameObject.ReusableObjectType.Vehicle)
 				aigo.GetComponent<ThirdPerson.AIController>().SlowDownBeforeTurn = true;

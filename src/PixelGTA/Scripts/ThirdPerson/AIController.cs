@@ -30,7 +30,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
         private bool _started;
 
-        private float _timBuffer;
+        private float _timeBuffer;
 
         [SerializeField]
         private WayPointTracker _wpt;
@@ -60,7 +60,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
             StaticMethods.Push(_behaviour, GetToTarget, out CurrentActionName);
             SetControls();
-            SetWayPointTrakcer();
+            SetWayPointTracker();
 
             if (Person.Type == PersonType.Cop)
             {
@@ -121,7 +121,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
         protected override void OnDisable()
         {
-            ResetWayPointTrakcer();
+            ResetWayPointTracker();
             if (Person.Type == PersonType.Cop)
             {
                 GameData.StartSearchForPlayer -= SearchForPlayer;
@@ -138,13 +138,13 @@ namespace PixelGTA.Scripts.ThirdPerson
             _currentSpeed = _agent.speed;
         }
 
-        private void SetWayPointTrakcer()
+        private void SetWayPointTracker()
         {
             _wpt = MoveHandler.GetComponentInChildren<WayPointTracker>();
             _wpt.SetTarget += SetTarget;
         }
 
-        private void ResetWayPointTrakcer()
+        private void ResetWayPointTracker()
         {
             _wpt = MoveHandler.GetComponentInChildren<WayPointTracker>();
             _wpt.SetTarget -= SetTarget;
@@ -277,7 +277,7 @@ namespace PixelGTA.Scripts.ThirdPerson
                 return;
 
             Migrate();
-            SetWayPointTrakcer();
+            SetWayPointTracker();
             GetTarget();
             StaticMethods.Pop(_behaviour, out CurrentActionName);
         }
@@ -291,7 +291,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
         private void Migrate()
         {
-            ResetWayPointTrakcer();
+            ResetWayPointTracker();
             if (InVehicle)
             {
                 base.GetOutVehicle();
@@ -363,8 +363,8 @@ namespace PixelGTA.Scripts.ThirdPerson
         {
             if (_idle)
             {
-                _timBuffer += Time.deltaTime;
-                if (_timBuffer < 5)
+                _timeBuffer += Time.deltaTime;
+                if (_timeBuffer < 5)
                     return;
                 if (Person.isActiveAndEnabled)
                     Person.Animator.SetBool("Idle", false);
@@ -377,7 +377,7 @@ namespace PixelGTA.Scripts.ThirdPerson
                     Person.Animator.SetFloat("Forward", 0);
                 if (Person.isActiveAndEnabled)
                     Person.Animator.SetBool("Idle", true);
-                _timBuffer = 0;
+                _timeBuffer = 0;
                 _idle = true;
             }
         }
