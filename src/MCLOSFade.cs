@@ -44,16 +44,13 @@ using System;
  
      public virtual void Awake()
      {
-         camController = GetComponent(typeof(MasterCameraCS)) as MasterCameraCS;
+         camController = GetComponent<MasterCameraCS>();
          fadeHitCollider = new List<Collider>();
          fadeHitRenderer = new List<Renderer>();
          fadeHitShader = new List<Shader>();
          fadeHitShaderAlpha = new List<float>();
          //add the fading layer to the mixture so that the obstructions are detected
-         int stagedLayer = fadeLayer.value;
-         int camControllerLayer = camController.collisionLayerMask.value;
-         int combinedLayer = stagedLayer | camControllerLayer;
-         camController.collisionLayerMask = combinedLayer;
+         camController.collisionLayerMask = fadeLayer.value | camController.collisionLayerMask.value;
      }
 
      
@@ -87,7 +84,7 @@ using System;
                          //get the color for this object
                          Color _color = _renderer.material.color;
                          //reassign the returning color with a the original color alpha
-                         _renderer.material.color = _color = new Color(_color.r, _color.g, _color.b, fadeHitShaderAlpha[j]);
+                         _renderer.material.color = new Color(_color.r, _color.g, _color.b, fadeHitShaderAlpha[j]);
                      }
                  }
 
@@ -128,7 +125,7 @@ using System;
                      renderers[j].material.shader = Shader.Find(fadeShader);
                      //remove opacity
                      Color _color = renderers[j].material.color;
-                     renderers[j].material.color = _color = new Color(_color.r, _color.g, _color.b, fadeOutAlpha);
+                     renderers[j].material.color = new Color(_color.r, _color.g, _color.b, fadeOutAlpha);
                  }
              }
          }

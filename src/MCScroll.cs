@@ -52,7 +52,7 @@ using UnityEngine;
 
      public virtual void Awake()
      {
-         mc = GetComponent(typeof(MasterCameraCS)) as MasterCameraCS;
+         mc = GetComponent<MasterCameraCS>();
      }
 
      public virtual void Update()
@@ -123,7 +123,7 @@ using UnityEngine;
                  //Disable mesh renderer of all child objects
                  for (int i = 0; i < rends.Length; i++) rends[i].GetComponent<Renderer>().enabled = false;
              }
-             else ((Renderer)meshHiding.meshObject.GetComponent(typeof(Renderer))).GetComponent<Renderer>().enabled = false; 
+             else meshHiding.meshObject.GetComponent<Renderer>().enabled = false; 
          }
          else 
          {
@@ -133,7 +133,7 @@ using UnityEngine;
                  //Enable mesh renderer of all child objects
                  for (int i = 0; i < rends.Length; i++) rends[i].GetComponent<Renderer>().enabled = true;
          }
-             else ((Renderer)meshHiding.meshObject.GetComponent(typeof(Renderer))).GetComponent<Renderer>().enabled = true; 
+             else meshHiding.meshObject.GetComponent<Renderer>().enabled = true; 
          }
         }
      }

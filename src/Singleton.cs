@@ -27,7 +27,7 @@ public class Singleton<T>: MonoBehaviour where T: MonoBehaviour
 			{
 				if (_instance == null)
 				{
-					_instance = (T) FindObjectOfType(typeof(T));
+					_instance = FindObjectOfType<T>();
 					
 					if (FindObjectsOfType(typeof(T)).Length > 1)
 					{

@@ -219,8 +219,8 @@ namespace PixelGTA.Scripts
 		{
 			base.Awake();
 
-			Player = FindObjectOfType(typeof(PlayerController)) as PlayerController;
-			SpawnController = FindObjectOfType(typeof(SpawnController)) as SpawnController;
+			Player = FindObjectOfType<PlayerController>();
+			SpawnController = FindObjectOfType<SpawnController>();
 			WeaponsInfoPath = Application.persistentDataPath;
 
 			for (var i = 0; i < Instance.ScoreFields.Length; i++)

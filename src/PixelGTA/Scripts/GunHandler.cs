@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using PixelGTA.Scripts.ThirdPerson;
-using UnityEngine.Assertions.Must;
 
 namespace PixelGTA.Scripts
 {
@@ -141,8 +140,7 @@ namespace PixelGTA.Scripts
 
         protected virtual void HitDamagable(Vector3 targetPosition)
         {
-            Vector3 accuracy;
-            accuracy = new Vector3();
+            Vector3 accuracy = new Vector3();
             _target = targetPosition;
             for (int i = 0; i < 3; i++)
             {

@@ -88,7 +88,7 @@ namespace PixelGTA.Scripts.ThirdPerson
             // Casts 50 units along the handler's facing against all layers, ignoring triggers; on
             // a hit the attack aims at the hit collider's centre, otherwise at the point 50 units
             // straight ahead.
-            if(Physics.Raycast(position, forward, out hit, 50f, ~0, QueryTriggerInteraction.Ignore))
+            if(Physics.Raycast(position, forward, out hit, 50f, Physics.AllLayers, QueryTriggerInteraction.Ignore))
             {
                 this.MoveHandler.StartAttack(hit.collider.bounds.center);
             }

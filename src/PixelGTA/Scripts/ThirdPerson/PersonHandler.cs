@@ -61,14 +61,14 @@ namespace PixelGTA.Scripts.ThirdPerson
 			Vehicles = new List<VehicleMoveHandler>();
 			IsNearVehicle = false;
 
-			var healelement = GetComponent<HPHandler>();
-			healelement.Death += Death;
+			var hpHandler = GetComponent<HPHandler>();
+			hpHandler.Death += Death;
 		}
 
 		protected virtual void OnDisable()
 		{
-			var healelement = GetComponent<HPHandler>();
-			healelement.Death -= Death;
+			var hpHandler = GetComponent<HPHandler>();
+			hpHandler.Death -= Death;
 		}
 
 		protected void FindActiveWeapon()
@@ -198,7 +198,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 				var hp = GetComponent<HPHandler>();
 				hp.DealDamage(hp.HP, DamageType.Enviroment);
 			}
-			else if (col.gameObject.layer == 8)
+			else if (col.gameObject.layer == StaticMethods.VehicleLayer)
 			{
 				var vehicle = col.GetComponent<VehicleMoveHandler>();
 				if (!vehicle.enabled || Vehicles.Contains(vehicle)) return;
@@ -217,7 +217,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 
 		protected void OnTriggerExit(Collider col)
 		{
-			if (col.gameObject.layer != 8) return;
+			if (col.gameObject.layer != StaticMethods.VehicleLayer) return;
 			Vehicles.Remove(col.GetComponent<VehicleMoveHandler>());
 			IsNearVehicle = VehicleCount > 0;
 		}

@@ -8,7 +8,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 	public class PlayerController : PersonController
 	{
 		private Camera _cam;
-		private Transform _camTransmorm;
+		private Transform _camTransform;
 		private Collider _enemyCollider;
 		private Vector3 _forward, _move;
 		private float _h, _v;
@@ -20,7 +20,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 		{
 			get
 			{
-				return (PlayerUISettings.Cross.transform.position - _camTransmorm.position).normalized;
+				return (PlayerUISettings.Cross.transform.position - _camTransform.position).normalized;
 			}
 		}
 
@@ -31,7 +31,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 			PlayerUISettings.Scroller.SetScroller(Person.Weapons, GameData.Ratio * 300f * Time.deltaTime, false, false, () => Person.Weapons.WeaponStatus != WeaponStatus.Free);
 
 			_cam = Camera.main;
-			_camTransmorm = _cam.transform;
+			_camTransform = _cam.transform;
 			_masterCamera = GetComponent<MasterCameraCS>();
 
 			yield return new WaitForEndOfFrame();
@@ -47,8 +47,8 @@ namespace PixelGTA.Scripts.ThirdPerson
 			_h = CrossPlatformInputManager.GetAxis(PlayerUISettings.Joystick.horizontalAxisName);
 			_v = CrossPlatformInputManager.GetAxis(PlayerUISettings.Joystick.verticalAxisName);
 
-			_forward = Vector3.Scale(_camTransmorm.forward, new Vector3(1, 0, 1)).normalized;
-			_move = _v*_forward + _h*_camTransmorm.right;
+			_forward = Vector3.Scale(_camTransform.forward, new Vector3(1, 0, 1)).normalized;
+			_move = _v*_forward + _h*_camTransform.right;
 
 			if (InVehicle) return;
 			MoveHandler.Move(_move);
@@ -118,7 +118,7 @@ namespace PixelGTA.Scripts.ThirdPerson
 		public override void Attack()
 		{
 			RaycastHit hit;
-			if (Physics.Raycast(PlayerUISettings.Cross.transform.position, CrossDirection, out hit, Mathf.Infinity, -1, QueryTriggerInteraction.Ignore))
+			if (Physics.Raycast(PlayerUISettings.Cross.transform.position, CrossDirection, out hit, Mathf.Infinity, Physics.AllLayers, QueryTriggerInteraction.Ignore))
 				MoveHandler.StartAttack(hit.point);
 			else
 			{
