@@ -33,10 +33,8 @@ namespace PixelGTA.Scripts
             Vector3 target = ( targetPosition - startPoint ).normalized;
             GameObject effect = Effects.Spawn(startPoint);
             effect.transform.LookAt(targetPosition);
-            var move = effect.GetComponent<Propeller>();
-            move.Direction = target;
-            var set = effect.GetComponent<BombSpawnHandler>();
-            set.Attacker = Holder.transform;
+            effect.GetComponent<Propeller>().Direction = target;
+            effect.GetComponent<BombSpawnHandler>().Attacker = Holder.transform;
         }
     }
 }
