@@ -97,7 +97,7 @@ namespace PixelGTA.Scripts
 		}
 
 		/// <summary>
-		/// Deactivates and unsubscribes the current weapon and leaves none selected, before its slot changes.
+		/// Deactivates and unsubscribes the current weapon and leaves none selected, before its slot changes or the list is cleared.
 		/// </summary>
 		private void Deselect()
 		{
@@ -109,13 +109,8 @@ namespace PixelGTA.Scripts
 		protected override void ClearItems()
 		{
 			foreach (var weapon in this) weapon.Holder = null;
-			if (CurrentWeapon != null) CurrentWeapon.gameObject.SetActive(false);
-			if (AmmunitionInfo != null)
-			{
-				AmmunitionInfo.UpdateInfo -= UpdateInfo;
-			}
+			Deselect();
 			base.ClearItems();
-			_currentWeaponID = -1;
 		}
 	}
 }
