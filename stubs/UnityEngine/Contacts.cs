@@ -59,9 +59,10 @@ namespace UnityEngine
                 Send(a, "OnCollisionEnter", Hit(b, owners[j], point, n, rel));
                 Send(b, "OnCollisionEnter", Hit(a, owners[i], point, -n, -rel));
             }
+            // As in Unity, a pair whose collider was destroyed parts without an exit message.
             foreach (var (a, b) in parted)
             {
-                if (!a.isTrigger && !b.isTrigger) continue;
+                if (a == null || b == null || (!a.isTrigger && !b.isTrigger)) continue;
                 Send(a, "OnTriggerExit", b);
                 Send(b, "OnTriggerExit", a);
             }

@@ -77,7 +77,9 @@ namespace PixelGTA.Tests
             Assert.Equal(0, hp.HP);
             Assert.True(car.transform.position.y > 0.1f);
             Assert.Equal(Color.gray, car.transform.Find("Model").GetComponent<Renderer>().material.color);
-            Play("wait 10");
+            // The person left in its trigger gets no exit message from the removed car.
+            bystander.transform.position = new Vector3(3, 0, 3.2f);
+            Assert.DoesNotContain("Error", Play("wait 10"));
             Assert.False(car);
 
             // An exploded pooled car comes out of its pool again whole: not burning, on its agent, able to burn.
